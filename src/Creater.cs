@@ -1,0 +1,377 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+/// <summary>
+/// Spawns one tile every 0.8 seconds and schedules items by tile number; creater_count and
+/// creater_name are parallel lists, so index i of each describes one pending item.
+/// </summary>
+public class Creater : MonoBehaviour
+{
+    [Header("List")]
+    public Transform[] Plane;
+    public List<int> creater_count;
+    public List<string> creater_name;
+    public int[] Rn;
+    public  List<Transform> places;
+    public List<Transform> tiles_p;
+    [Header("Transform")]
+    public Transform moved;
+    public Transform Gem;
+    public Transform auto;
+    public Transform X2_per;
+    public Transform Destroy_red;
+    public Transform full_jump;
+    public Transform Bomb;
+    public Transform move_obj;
+    public MonoBehaviour move_b;
+    public MonoBehaviour Coin_c;
+    [Header("bool")]
+    
+    bool _once;
+    private bool move_bool;
+    public int name_number;
+    [Header("float")]
+    public float speed = 0.5f;
+    [Header("int")]
+    int temp;
+    int rnd_place;
+    public Transform g;
+    public UnityEngine.UI.Text T_h;
+    public bool ball = true;
+    PNumberTString con = new PNumberTString();
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        Transform par_p = GameObject.Find("Creater").GetComponent<Transform>();
+        foreach (Transform child in par_p)
+            if (child.transform.tag == "plc")
+                places.Add(child);
+        
+        late_start();
+    }
+    void FixedUpdate()
+    {
+        // Moves the spawner forward each physics step, so new tiles appear ahead of the ball.
+        transform.Translate(0, 0, speed);
+        if (moved != null)
+            moved.transform.localPosition = new Vector3(move_obj.transform.position.x, moved.transform.position.y, moved.transform.position.z);
+    }
+    public void late_start()
+    {
+        // The first call waits speed seconds, so changing speed in the inspector also delays the
+        // first tile.
+        InvokeRepeating("creater_fun", speed, 0.8f);
+    }
+    public void Create_Item(string Name)
+    {
+        switch (Name)
+        {
+            case "auto":
+
+                if (!move_b.GetComponent<move_ball>().auto_jump)
+                {
+                    Vector3 temps = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 1, g.transform.position.z);
+                    Transform _iysel = Instantiate(auto, temps, Quaternion.identity);
+                }
+                break;
+            case "x2":
+
+                Vector3 tempx2 = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 2, g.transform.position.z);
+                    Transform x2 = Instantiate(X2_per, tempx2, Quaternion.identity);
+        
+                break;
+            case "desred":
+               
+                    Vector3 tempdesred = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 3, g.transform.position.z);
+                    Transform yiy = Instantiate(Destroy_red, tempdesred, Quaternion.identity);
+
+                break;
+            case "gem":
+                    Vector3 tempgem = new Vector3(g.transform.position.x, g.transform.position.y + 3, g.transform.position.z);
+                    Transform iyiy = Instantiate(Gem, tempgem, Quaternion.identity);
+                break;
+            case "fail":
+             
+                int efect = PlayerPrefs.GetInt("effect");
+                int tempp = 0;
+                // Picks a lane next to the current tile: lane 0 or 2 maps to 1, lane 1 maps to 0,
+                // so the failing tile never lands on top of the tile just spawned. Assumes at most
+                // three places.
+                switch (rnd_place)
+                {
+                    case 0:
+                        tempp = 1;
+                        break;
+                    case 1:
+                        tempp = 0;
+                        break;
+                    case 2:
+                        tempp = 1;
+                        break;
+
+                }
+                if (efect == 2)
+                {
+                    // Effect setting 2 swaps in the alternate prefabs; the tile is renamed so
+                    // other scripts can find it by name.
+                    Transform ass = Instantiate(Plane[3], places[tempp].transform.position, Quaternion.identity);
+                    ass.name = "fail";
+                }
+                else
+                {
+                    Transform ad = Instantiate(Plane[1], places[tempp].transform.position, Quaternion.identity);
+                    ad.name = "fail";
+                }
+                break;
+            case "bomb":
+                int tp = 0;
+                switch (rnd_place)
+                {
+                    case 0:
+                        tp = 1;
+                        break;
+                    case 1:
+                        tp = 0;
+                        break;
+                    case 2:
+                        tp = 1;
+                        break;
+
+                }
+                Transform obj = Instantiate(Plane[0], places[tp].transform.position, Quaternion.identity);
+                obj.name = "bomb";
+                int effect = PlayerPrefs.GetInt("effect");
+                if (effect == 2)
+                {
+                    // Under effect 2 the bomb tile's own surface and rock are hidden, leaving only
+                    // the bomb object on that spot.
+                    obj.Find("plan_3d/collision_place").GetComponent<Transform>().gameObject.SetActive(false);
+                    obj.Find("plan_3d/sq").GetComponent<Transform>().gameObject.SetActive(false);
+                    obj.Find("plan_3d/Rock_02").GetComponent<Transform>().gameObject.SetActive(false);
+                }
+                Vector3 temp = new Vector3(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
+                Transform
+                    nan = Instantiate(Bomb, temp, Quaternion.identity);
+                break;
+
+            default:
+                break;
+        }
+    }
+
+
+    public void Run_Item_creater()
+    {
+        // Only the first entry matching this tile number is run; a second item scheduled for the
+        // same number waits and never matches again once name_number moves past it.
+        int deger =creater_count.IndexOf(name_number);
+        if(deger != -1)
+        {
+            string a = creater_name[deger];
+            switch (a)
+            {
+                case "auto":
+                    Create_Item("auto");
+                    // Both lists must lose the same index together, or every later name would pair
+                    // with the wrong count.
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                    break;
+                case "desred":
+                    Create_Item("desred");
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                    break;
+                case "x2":
+                    Create_Item("x2");
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                    break;
+                case "gem":
+                    Create_Item("gem");
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                    break;
+                case "fail":
+                    Create_Item("fail");
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                   
+                    break;
+                case "bomb":
+                    Create_Item("bomb");
+                    creater_name.RemoveAt(deger);
+                    creater_count.RemoveAt(deger);
+                    break;
+            }
+
+        }
+    }
+    public void creater_fun()
+        {
+        if (ball)
+        {
+            _once = false;
+            if (!_once)
+            {
+                if (!move_b.GetComponent<move_ball>().end_game)
+                {
+                    // Random.Range with int bounds excludes the upper bound, so this is always a
+                    // valid index into places.
+                    rnd_place = Random.Range(0, places.Count);
+
+                    int effect = PlayerPrefs.GetInt("effect");
+                    if (effect == 2)
+                    {
+                        g = Instantiate(Plane[2], places[rnd_place].transform.position, Quaternion.identity);
+                    }
+                    else
+                    {
+                        g = Instantiate(Plane[0], places[rnd_place].transform.position, Quaternion.identity);
+                    }
+                    // Incremented before Run_Item_creater so items scheduled for number N spawn
+                    // beside the tile named N.
+                    name_number++;
+                    Run_Item_creater();
+                    g.transform.name = name_number.ToString();
+                    Coin_c.GetComponent<CoinCreater>().CreateCoin(places[rnd_place].transform.position);
+                    move_b.GetComponent<move_ball>().tiles.Add(g);
+
+
+                    // Every tenth tile speeds the game up and starts a moving-tile animation;
+                    // other tiles past the tenth schedule power-ups.
+                    if (move_b.GetComponent<move_ball>().tiles.Count >= 10)
+                    {
+                        if (move_b.GetComponent<move_ball>().tiles.Count % 10 == 0)
+                        {
+                            if (!move_b.GetComponent<move_ball>().auto_jump)
+                            {
+                                move_bool = true;
+                                // Growth slows above 2: with timeScale 1.0 it takes 50 such tiles
+                                // to reach 2, then each step adds only 0.007. At exactly 2 neither
+                                // branch runs, so the speed stays at 2.
+                                if (Time.timeScale > 2)
+                                {
+                                    Time.timeScale += 0.007f;
+                                }
+                                else if (Time.timeScale < 2)
+                                {
+                                    Time.timeScale += 0.02f;
+                                }
+                                move_b.GetComponent<move_ball>().power_down += 5;
+                                // The tile stored here is moved sideways each physics step to
+                                // follow move_obj's x position.
+                                moved = g;
+
+
+                                int a = Random.Range(0, 3);
+                                switch (a)
+                                {
+                                    case 0:
+                                        move_obj.GetComponent<Animator>().SetBool("moved_1", true);
+
+                                        break;
+                                    case 1:
+                                        move_obj.GetComponent<Animator>().SetBool("moved_2", true);
+
+                                        break;
+                                    case 2:
+                                        move_obj.GetComponent<Animator>().SetBool("moved_3", true);
+                                        break;
+                                }
+                            }
+                        }
+                        else
+                        {
+
+                            // Each item type is queued only if none is pending, offset by a base
+                            // plus 0 to 5 tiles; with name_number 30, auto lands on tile 80 to 85.
+                            int asd = Random.Range(0, 6);
+                            if (!FindObjectOfType<move_ball>().auto_jump)
+                            {
+                                if(!creater_name.Contains("auto"))
+                                {
+                                    creater_count.Add(name_number + 50 + asd);
+                                    creater_name.Add("auto");
+                                }
+                                
+                            }
+                            int asd5 = Random.Range(0, 6);
+                            if(!creater_name.Contains("x2"))
+                            {
+                                creater_count.Add(name_number + 70 + asd5);
+                                creater_name.Add("x2");
+                            }
+                            int asd2 = Random.Range(0, 6);
+                            if(!creater_name.Contains("desred"))
+                            {
+                                creater_count.Add(name_number + 60 + asd2);
+                                creater_name.Add("desred");
+                            }
+                            int asd3 = Random.Range(0, 6);
+                            if(!creater_name.Contains("gem"))
+                            {
+                                creater_count.Add(name_number + 170 + asd3);
+                                creater_name.Add("gem");
+                            }
+                            
+                        }
+                    }
+                    // At most five failing tiles pend at once; one lands 8 to 12 tiles ahead,
+                    // never on a tenth tile and never on a number already taken.
+                    int rndfail = Random.Range(0, 5);
+                    int sayctemp = 0;
+                    for (int i = 0; i < creater_name.Count; i++)
+                    {
+                        if(creater_name[i] == "fail")
+                        {
+                            sayctemp++;
+                        }
+                    }
+                    if (sayctemp < 5)
+                    {
+                        int temp1 = name_number + 8 + rndfail;
+                        if (temp1 % 10 != 0)
+                        {
+                            bool temp2 = creater_count.Contains(name_number + 8 + rndfail);
+                            if (!temp2)
+                            {
+                                creater_count.Add(name_number + 8 + rndfail);
+                                creater_name.Add("fail");
+                            }
+                        }
+                    }
+                // Bomb targets 10 to 12 tiles ahead, moving 2 past a failing tile on the same
+                // number; since the scan runs once in list order, a clash with an earlier entry
+                // after moving is not rechecked.
+                int rndplace_bomb = Random.Range(0, 3);
+                if(!creater_name.Contains("bomb")){
+                    int tempbombfail = name_number + 10 + rndplace_bomb;
+                    for (int i = 0; i < creater_count.Count; i++)
+                    {
+                        if (creater_name[i] == "fail")
+                        {
+                            if(creater_count[i] == tempbombfail)
+                            {
+                                tempbombfail = tempbombfail + 2;
+                            }
+                        }
+                    }
+                    // A tenth tile is the moving one, so the bomb is pushed one further; e.g. 40
+                    // becomes 41.
+                    if(tempbombfail % 10 == 0)
+                    {
+                        
+                        tempbombfail += 1;
+                    }
+                    creater_count.Add(tempbombfail);
+                    creater_name.Add("bomb");
+                }
+                _once = true;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class End_Anim : MonoBehaviour
+{
+    
+    public void end()
+    {
+       
+    }
+}
