@@ -185,7 +185,7 @@ public class Forget : MonoBehaviour
                         PlayerPrefs.SetString("password", jd["data"]["password"].Value);
                         FindObjectOfType<Loading>().clear_list("1403");
                         FindObjectOfType<Message>().Show(jd["info"]["message"].Value, "successful");
-                        FindObjectOfType<Controller>().Open_Page("SignIn");
+                        FindObjectOfType<Menu_Animation>().Open_Anim("SignIn");
                         
                         Forget_Phone.text = "";
                         Validattion_Code.text = "";
