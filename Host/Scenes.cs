@@ -253,9 +253,6 @@ namespace Host
             C<FPS>("Canvas/Debug/FPS");
             Txt("Canvas/Debug/FPS");
             C<fpss>("Canvas/Debug/fpss").f = Txt("Canvas/Debug/fpss");
-            var clock = C<timmme>("Canvas/Debug/Time");
-            clock.d1 = Txt("Canvas/Debug/Time/Normal");
-            clock.d2 = Txt("Canvas/Debug/Time/Scaled");
             C<Touch_script>("Canvas/Debug/Touch").T_Text = Txt("Canvas/Debug/Touch");
             C<FrameRateManager>("FrameRate");
             C<des>("Canvas/Splash").des_time = 3;
@@ -272,6 +269,9 @@ namespace Host
             C<Camera>("Main Camera");
             A("Main Camera");
             camera.distance = -25;
+            var clock = C<timmme>("Canvas/Debug/Time");
+            clock.d1 = Txt("Canvas/Debug/Time/Normal");
+            clock.d2 = Txt("Canvas/Debug/Time/Scaled");
             Txt("Canvas/Score", "0", "code17");
             Txt("Canvas/Best", "0", "code16");
             var items = Common();

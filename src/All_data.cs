@@ -228,21 +228,16 @@ public class All_data : MonoBehaviour
         Ticket_message.Clear();
 
         jd_Ticket = SimpleJSON.JSON.Parse(Message);
-        // Entries whose message is the text "null" are skipped; the empty-inbox label shows the
-        // state of the last entry only.
+        // Entries whose message is the text "null" are skipped; the empty-inbox label is set once,
+        // from the messages kept.
         for (int j = 0; j < jd_Ticket["data"].Count; j++)
             if (jd_Ticket["data"][j]["message"].Value != "null")
             {
                 Ticket_type.Add(jd_Ticket["data"][j]["sender"].Value);
                 Ticket_message.Add(jd_Ticket["data"][j]["message"].Value);
                 Ticket_date.Add(jd_Ticket["data"][j]["time"].Value);
-                GameObject.Find("Canvas/social/_Ticket/Null").GetComponent<Text>().text = "";
             }
-            else
-            {
-                GameObject.Find("Canvas/social/_Ticket/Null").GetComponent<Text>().text = "صندوق پیام شما خالی است!";
-
-            }
+        GameObject.Find("Canvas/social/_Ticket/Null").GetComponent<Text>().text = Ticket_message.Count > 0 ? "" : "صندوق پیام شما خالی است!";
 
         // The stored read count equals the number of kept messages, not the raw entry count.
         PlayerPrefs.SetInt("ticket_read", Ticket_message.Count);

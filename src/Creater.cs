@@ -164,8 +164,8 @@ public class Creater : MonoBehaviour
 
     public void Run_Item_creater()
     {
-        // Only the first entry matching this tile number is run; a second item scheduled for the
-        // same number waits and never matches again once name_number moves past it.
+        // Only the first entry matching this tile number is run; the other items scheduled for the
+        // same number are dropped, so that they do not block their kind for the rest of the run.
         int deger =creater_count.IndexOf(name_number);
         if(deger != -1)
         {
@@ -206,6 +206,12 @@ public class Creater : MonoBehaviour
                     creater_count.RemoveAt(deger);
                     break;
             }
+            for (int i = creater_count.Count - 1; i >= 0; i--)
+                if (creater_count[i] == name_number)
+                {
+                    creater_name.RemoveAt(i);
+                    creater_count.RemoveAt(i);
+                }
 
         }
     }

@@ -49,7 +49,12 @@ public class Profile : MonoBehaviour
     }
     public void yes_fun()
     {
-        FindObjectOfType<Items>().Update_data(PlayerPrefs.GetInt("code12"), PlayerPrefs.GetInt("code14"), PlayerPrefs.GetInt("code13"), PlayerPrefs.GetInt("code15"));
+        StartCoroutine(exit_account());
+    }
+    // The upload finishes before the prefs are cleared and the menu reloads.
+    IEnumerator exit_account()
+    {
+        yield return StartCoroutine(FindObjectOfType<Items>().Update_data(PlayerPrefs.GetInt("code12"), PlayerPrefs.GetInt("code14"), PlayerPrefs.GetInt("code13"), PlayerPrefs.GetInt("code15")));
         string User_name = PlayerPrefs.GetString("username");
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString("username",User_name);

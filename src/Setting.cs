@@ -34,10 +34,10 @@ public class Setting : MonoBehaviour
             source.Play();
         }
 
-        // Sync runs before the first-run defaults are written, so on a fresh install the controls
-        // load empty prefs (0, "" and 0f) rather than these defaults.
-        sync_setting();
+        // The first-run defaults are written before the controls are loaded, so a fresh install
+        // shows them.
         Default_setting();
+        sync_setting();
     }
 
     public void sync_setting()

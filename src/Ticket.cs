@@ -41,9 +41,9 @@ public class Ticket : MonoBehaviour
 
     public void Add_Message(string Name, string _Message, string Date)
     {
-        // Both senders use Prefab_Admin and are told apart only by their label and bubble color. A
-        // type other than "admin" or "user" produces a bubble whose text is never set.
-        GameObject I_tem = Instantiate(Prefab_Admin, Content_Place.transform.position, Quaternion.identity);
+        // "user" messages use Prefab_User, the others Prefab_Admin. A type other than "admin" or
+        // "user" produces a bubble whose text is never set.
+        GameObject I_tem = Instantiate(Name == "user" ? Prefab_User : Prefab_Admin, Content_Place.transform.position, Quaternion.identity);
         I_tem.transform.SetParent(Content_Place.transform, false);
 
         switch (Name)

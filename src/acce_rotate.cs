@@ -15,8 +15,7 @@ public class acce_rotate : MonoBehaviour
     void Update()
     {
         accel = Vector3.Lerp(accel, Input.acceleration, Time.deltaTime);
-        // EulerAngles takes radians, so filter 7 with accel.x 0.5 gives a tilt of 3.5 radians
-        // around Z.
-        this.transform.rotation = Quaternion.EulerAngles(0f, 0f, accel.x * filter);
+        // Euler takes degrees, so filter 7 with accel.x 0.5 gives a tilt of 3.5 degrees around Z.
+        this.transform.rotation = Quaternion.Euler(0f, 0f, accel.x * filter);
     }
 }

@@ -237,7 +237,7 @@ public class move_ball : MonoBehaviour {
     public void END_GAME()
     {
         GetComponent<SphereCollider>().enabled = false;
-        Destroy(GameObject.Find("Check").GetComponent<GameObject>());
+        Destroy(GameObject.Find("Check"));
         Lerp_F.GetComponent<lerp_counter>().co(Coin_counter, "end_coin");
         Lerp_F.GetComponent<lerp_counter>().co(gem_counter, "end_gem");
         Lerp_F.GetComponent<lerp_counter>().co(score, "end_score");
@@ -301,18 +301,17 @@ public class move_ball : MonoBehaviour {
             // X2_V, so 2 points normally and 4 under X2. Any other landing is worth X2_V.
             if (dist >= -1f && dist <= 1f) {
 
-                // Both branches add the same points. Once the score reaches the stored best,
-                // high_score follows it, so the best shown live and the value encoded at game end
-                // include this run.
+                // The points are added before the score is compared with the best. Once the score
+                // reaches the stored best, high_score follows it, so the best shown live and the
+                // value encoded at game end include this run.
+                score += 2 * X2_V;
                 if (score < high_score)
                 {
-                    score += 2 * X2_V;
                     GameObject.FindWithTag("code17").GetComponent<Text>().text = score+""; 
                     GameObject.FindWithTag("code16").GetComponent<Text>().text = high_score + "";
                 }
                 else
                 {
-                    score += 2 * X2_V;
                     GameObject.FindWithTag("code17").GetComponent<Text>().text = score + "";
                     high_score=score;
                     GameObject.FindWithTag("code16").GetComponent<Text>().text = high_score + "";
@@ -335,14 +334,13 @@ public class move_ball : MonoBehaviour {
                 StartCoroutine(end_anim_score());
             }
             else{
+                score += X2_V;
                 if (score < high_score)
                 {
-                    score += X2_V;
                     GameObject.FindWithTag("code17").GetComponent<Text>().text = score + "";
                 }
                 else
                 {
-                    score += X2_V;
                     GameObject.FindWithTag("code17").GetComponent<Text>().text = score + "";
                     high_score = score;
                 }
@@ -371,8 +369,7 @@ public class move_ball : MonoBehaviour {
             }
             Jump ();
            
-            // A "fail" tile costs one point. When the score was at or above the best, high_score
-            // also drops with it, so it keeps tracking the current score.
+            // A "fail" tile costs one point. The best never goes down with it.
             if (high_score > score)
                 {
                     score--;
@@ -382,7 +379,6 @@ public class move_ball : MonoBehaviour {
                 {
                 score--;
                 GameObject.FindWithTag("code17").GetComponent<Text>().text = score + "";
-                high_score = score;
             }
 
 
@@ -413,7 +409,7 @@ public class move_ball : MonoBehaviour {
                         lose_status = "ground";
                         Server_F.GetComponent<new_comp>().endGame();
                         GetComponent<SphereCollider>().enabled = false;
-                        Destroy(GameObject.Find("Check").GetComponent<GameObject>());
+                        Destroy(GameObject.Find("Check"));
                         Lerp_F.GetComponent<lerp_counter>().co(Coin_counter, "end_coin");
                         Lerp_F.GetComponent<lerp_counter>().co(gem_counter, "end_gem");
                         Lerp_F.GetComponent<lerp_counter>().co(score, "end_score");
@@ -438,7 +434,7 @@ public class move_ball : MonoBehaviour {
                                 lose_status = "ground";
                                 MainCamera.GetComponent<maincamera>().shake();
                                 GetComponent<SphereCollider>().enabled = false;
-                                Destroy(GameObject.Find("Check").GetComponent<GameObject>());
+                                Destroy(GameObject.Find("Check"));
                                 Lerp_F.GetComponent<lerp_counter>().co(Coin_counter, "end_coin");
                                 Lerp_F.GetComponent<lerp_counter>().co(gem_counter, "end_gem");
                                 Lerp_F.GetComponent<lerp_counter>().co(score, "end_score");
@@ -574,8 +570,8 @@ public class move_ball : MonoBehaviour {
 
                                     Vector3 bombVector = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
                                     var bomb = Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
+                                    // The first hit spends the life and the match goes on, as on a fall.
                                     live_used = 1;
-                                    J_FUN_CHECK("bomb");
                                 }
 
 
@@ -669,7 +665,7 @@ public class move_ball : MonoBehaviour {
             // throws if the name is not an integer.
             if (auto_count<10)
             {
-                GameObject.Find(((Convert.ToInt32(other.name)+1))+"plan_3d/Canvas/auto").GetComponent<RectTransform>().localScale= new Vector3(0.078f, 0.1f, 0.1f);
+                GameObject.Find(((Convert.ToInt32(other.name)+1))+"/plan_3d/Canvas/auto").GetComponent<RectTransform>().localScale= new Vector3(0.078f, 0.1f, 0.1f);
 
             }
             else
@@ -678,7 +674,7 @@ public class move_ball : MonoBehaviour {
                 auto_jump = false;
                 hide_item("auto");
                 item_auto ="";
-                GameObject.Find((Convert.ToInt32(other.name)+1).ToString()+"plan_3d/Canvas/auto").GetComponent<RectTransform>().localScale = new Vector3(0, 0, 0);
+                GameObject.Find((Convert.ToInt32(other.name)+1).ToString()+"/plan_3d/Canvas/auto").GetComponent<RectTransform>().localScale = new Vector3(0, 0, 0);
             }
             
         }
@@ -689,7 +685,7 @@ public class move_ball : MonoBehaviour {
             Server_F.GetComponent<Server_Competition>().End();
 
             GetComponent<SphereCollider>().enabled = false;
-            Destroy(GameObject.Find("Check").GetComponent<GameObject>());
+            Destroy(GameObject.Find("Check"));
             Lerp_F.GetComponent<lerp_counter>().co(Coin_counter, "end_coin");
             Lerp_F.GetComponent<lerp_counter>().co(gem_counter, "end_gem");
             Lerp_F.GetComponent<lerp_counter>().co(score, "end_score");
@@ -861,7 +857,7 @@ public class move_ball : MonoBehaviour {
                     end_game = true;
                     GetComponent<SphereCollider>().enabled = false;
                     Server_F.GetComponent<Server_Competition>().End();
-                    Destroy(GameObject.Find("Check").GetComponent<GameObject>());
+                    Destroy(GameObject.Find("Check"));
 
                     break;
                     case "offline":

@@ -227,6 +227,7 @@ public class new_comp : MonoBehaviour
                 print(phoneNumbers.Count.ToString() + ": " + entry.phoneNumber + " | " + entry.username);
             }
             user_count.text = phoneNumbers.Count.ToString();
+            FindObjectOfType<PhoneNumberListUI>().UpdatePhoneNumberList(phoneNumbers);
             checklist();
         }
         catch (Exception e)

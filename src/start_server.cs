@@ -39,9 +39,11 @@ public class start_server : MonoBehaviour
 			result -= Time.deltaTime;
 			int time = (int)result;
 			ddd.text = time.ToString();
+			PlayerPrefs.SetString("co_remaining", time.ToString());
 
 			if(time <= 0)
             {
+                PlayerPrefs.SetString("Game_Mode", "online");
                 Application.LoadLevel("scene2");
             }
 
@@ -89,23 +91,8 @@ public class start_server : MonoBehaviour
 
 			ts = Diff_Dates;
 
-			// The TimeSpan is parsed as a time of day and only HH, mm and ss are kept, so whole
-			// days are lost. For example, 1.02:03:04 gives 2*3600+3*60+4 = 7384.
-			var hours = DateTime.Parse(ts.ToString()).ToString("HH");
-			var minut = DateTime.Parse(ts.ToString()).ToString("mm");
-			var second = DateTime.Parse(ts.ToString()).ToString("ss");
-
-
-			var hours_int = Convert.ToInt32(hours);
-			var minut_int = Convert.ToInt32(minut);
-			var second_int = Convert.ToInt32(second);
-
-			var d1 = hours_int * 3600;
-			var d2 = minut_int * 60;
-
-			var total_c = (d1 + d2) + second_int;
-
-			result = total_c;
+			// The whole TimeSpan counts, days too. For example, 1.02:03:04 gives 93784.
+			result = (float)ts.TotalSeconds;
 			print(result);
 		}
 	}

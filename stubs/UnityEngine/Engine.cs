@@ -86,6 +86,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => !c.owner);
             invokes.RemoveAll(i => !i.owner);
             loaded = index;
+            PlayerPrefs.Save();
             Print("scene: " + scenes[index].name);
             Build(scenes[index].build);
             if (!initialized)
@@ -153,6 +154,7 @@ namespace UnityEngine
             try
             {
                 var root = CopyTree(src, parent, map, pairs);
+            root.name += "(Clone)";
                 foreach (var (s, d) in pairs) CopyFields(s, d, map);
                 return root;
             }
@@ -311,6 +313,7 @@ namespace UnityEngine
         {
             foreach (var b in Running()) Send(b, "OnApplicationQuit");
             for (int i = 0; i < 20; i++) { context.RunPosted(); Thread.Sleep(10); }
+            PlayerPrefs.Save();
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)

@@ -84,10 +84,30 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            if (c is MonoBehaviour) Serialized(c);
             components.Add(c);
             Engine.Added(c);
             return c;
         }
+        /// <summary>As Unity's serializer leaves them: no serialized string, list, array or [Serializable] object is null.</summary>
+        static void Serialized(object o)
+        {
+            for (var t = o.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.GetValue(o) != null || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (Attribute.IsDefined(ft, typeof(SerializableAttribute)) && ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var value = Activator.CreateInstance(ft);
+                        f.SetValue(o, value);
+                    }
+                }
+        }
+
         public T GetComponent<T>()
         {
             if (!typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsInterface)

@@ -48,8 +48,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in a JSON file between runs, as on a phone. The file is the PLAYERPREFS_FILE setting,
-    /// PlayerPrefs.json in the working folder by default.
+    /// Kept in a JSON file between runs, as on a phone: written, as Unity does, on Save, on a scene
+    /// load and when the game quits. The file is the PLAYERPREFS_FILE setting, PlayerPrefs.json in
+    /// the working folder by default.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -60,7 +61,7 @@ namespace UnityEngine
         /// <summary>Reads the file again, as a new start of the game would.</summary>
         public static void Reload() => values = null;
         static T Get<T>(string key, T byDefault, JTokenType type) => All.TryGetValue(key, out var v) && v.Type == type ? v.ToObject<T>() : byDefault;
-        static void Set(string key, JValue value) { All[key] = value; Save(); }
+        static void Set(string key, JValue value) => All[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue, JTokenType.Integer);
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue, JTokenType.Float);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue, JTokenType.String);
@@ -68,8 +69,8 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, new JValue((double)(decimal)value));
         public static void SetString(string key, string value) => Set(key, new JValue(value ?? ""));
         public static bool HasKey(string key) => All.ContainsKey(key);
-        public static void DeleteAll() { All.Clear(); Save(); }
-        public static void Save() => File.WriteAllText(Path, JsonConvert.SerializeObject(All, Formatting.Indented));
+        public static void DeleteAll() => All.Clear();
+        public static void Save() { if (values != null) File.WriteAllText(Path, JsonConvert.SerializeObject(values, Formatting.Indented)); }
         public static IEnumerable<string> Lines() => All.Select(p => p.Key + " = " + p.Value);
     }
 
