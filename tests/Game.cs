@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,24 +18,26 @@ namespace Tests
     /// </summary>
     public static class Game
     {
-        public static readonly GameServer.Server Server = StartServer(3600);
         static int port = 5180;
+        public static readonly string Address = "http://127.0.0.1:" + port;
+        public static readonly GameServer.Server Server = StartServer(3600);
 
         public static GameServer.Server StartServer(int matchAfter)
         {
             var server = new GameServer.Server(matchAfter, 120);
-            server.Start(++port);
-            Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+            server.Start(port++);
             return server;
         }
 
-        public static void Use(GameServer.Server server, int serverPort) =>
-            Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + serverPort);
+        /// <summary>Points the game at the test server, at another one, or at a port where nothing answers.</summary>
+        public static void Point(string address = null) => Environment.SetEnvironmentVariable("GAME_SERVER", address ?? Address);
+        public static void ServerDown() => Point("http://127.0.0.1:1");
 
         /// <summary>A fresh install: no prefs but those given.</summary>
         public static void Install(params (string key, object value)[] prefs)
         {
             _ = Server;
+            Point();
             string file = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
             File.Delete(file);
@@ -66,11 +71,36 @@ namespace Tests
 
         public static void Run(double seconds) => Engine.Run(seconds);
         public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
+        public static string Field(string path) => GameObject.Find(path).GetComponent<InputField>().text;
         public static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
         public static void Command(string line) => Host.Program.Command(line);
         public static bool Printed(string text) => Engine.Lines.ToList().Any(l => l.Contains(text));
         public static int Decode(string key) => new encode_data().decode(PlayerPrefs.GetInt(key));
         public static int Encode(int value) => new encode_data().encode(value);
+        /// <summary>The pop-ups shown and waiting, in order (Message keeps them until they close).</summary>
+        public static List<string> Messages() =>
+            (List<string>)typeof(Message).GetField("Message_list", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<Message>());
+
+        /// <summary>An account the server stand-in already holds, signed in on this phone with its token.</summary>
+        public static GameServer.Account Account(string phone, string username, int coin = 0, int gem = 0, int live = 0, int score = 0)
+        {
+            var account = new GameServer.Account { id = phone.Substring(7), phone = phone, username = username, full_name = username, password = "pass", token = "token" + phone };
+            account.items["coin"] = Encode(coin);
+            account.items["gem"] = Encode(gem);
+            account.items["live"] = Encode(live);
+            account.items["score"] = Encode(score);
+            lock (Server.accounts) Server.accounts.Add(account);
+            return account;
+        }
+
+        /// <summary>Keeps every pop-up up, so that Messages lists all that were shown.</summary>
+        public static void HoldMessages()
+        {
+            var message = Object.FindObjectOfType<Message>();
+            message.MessageTime = 1000;
+            typeof(Message).GetField("Timer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, 1000f);
+        }
+
         public static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 }

@@ -92,7 +92,7 @@ namespace UnityEngine
             if (!initialized)
             {
                 initialized = true;
-                foreach (var m in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+                foreach (var m in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine")).SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
                     .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null))
                     Call(null, m);
@@ -276,7 +276,11 @@ namespace UnityEngine
             StepCoroutines(true);
             foreach (var o in destroyQueue.ToList())
             {
-                if (o is GameObject g) foreach (var x in g.Tree().ToList()) { x.destroyed = true; objects.Remove(x); }
+                if (o is GameObject g)
+                {
+                    foreach (var x in g.Tree().ToList()) { x.destroyed = true; objects.Remove(x); }
+                    g.transform._parent?.children.Remove(g.transform);
+                }
                 else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
             }
             destroyQueue.Clear();
