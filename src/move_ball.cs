@@ -399,7 +399,9 @@ public class move_ball : MonoBehaviour {
             switch (PlayerPrefs.GetString("Game_Mode"))
             {
                 case "online":
-                    FindObjectOfType<Items>().add_item(0, 0, 0, 0, true);
+                    // Only refreshes the item texts: an upload here would reach the server after the
+                    // best score's Update_data below and put the old best back.
+                    FindObjectOfType<Items>().add_item(0, 0, 0, 0, false);
 
                     // Online, check_live decides whether a stored life exists. Without one the run
                     // ends, the best score is encoded, the counts read back from storage are

@@ -22,9 +22,11 @@ namespace Tests
         public static readonly string Address = "http://127.0.0.1:" + port;
         public static readonly GameServer.Server Server = StartServer(3600);
 
-        public static GameServer.Server StartServer(int matchAfter)
+        public static GameServer.Server StartServer(int matchAfter) => StartServer(matchAfter, out _);
+        public static GameServer.Server StartServer(int matchAfter, out string address)
         {
             var server = new GameServer.Server(matchAfter, 120);
+            address = "http://127.0.0.1:" + port;
             server.Start(port++);
             return server;
         }
@@ -64,7 +66,7 @@ namespace Tests
             var end = DateTime.Now.AddSeconds(timeout);
             while (!condition())
             {
-                if (DateTime.Now > end) throw new TimeoutException("condition not met; printed:\n" + string.Join("\n", Engine.Lines.TakeLast(30)));
+                if (DateTime.Now > end) throw new TimeoutException("condition not met; printed:\n" + string.Join("\n", Engine.Lines.TakeLast(30)) + "\nerrors:\n" + string.Join("\n", Engine.Errors));
                 Engine.Run(1.0 / 60);
             }
         }
@@ -82,14 +84,15 @@ namespace Tests
             (List<string>)typeof(Message).GetField("Message_list", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<Message>());
 
         /// <summary>An account the server stand-in already holds, signed in on this phone with its token.</summary>
-        public static GameServer.Account Account(string phone, string username, int coin = 0, int gem = 0, int live = 0, int score = 0)
+        public static GameServer.Account Account(string phone, string username, int coin = 0, int gem = 0, int live = 0, int score = 0, GameServer.Server server = null)
         {
             var account = new GameServer.Account { id = phone.Substring(7), phone = phone, username = username, full_name = username, password = "pass", token = "token" + phone };
             account.items["coin"] = Encode(coin);
             account.items["gem"] = Encode(gem);
             account.items["live"] = Encode(live);
             account.items["score"] = Encode(score);
-            lock (Server.accounts) Server.accounts.Add(account);
+            server ??= Server;
+            lock (server.accounts) server.accounts.Add(account);
             return account;
         }
 

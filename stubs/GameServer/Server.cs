@@ -85,8 +85,6 @@ namespace GameServer
             _ = Match_clock();
         }
 
-        public void Stop() => app.StopAsync().Wait();
-
         static IResult Json(JToken reply) => Results.Text(reply.ToString(Formatting.None), "application/json", Encoding.UTF8);
         static JObject Ok(string message, JToken data = null) =>
             new JObject { ["data"] = data, ["info"] = new JObject { ["status"] = "ok", ["message"] = message, ["code"] = 200 } };
