@@ -314,7 +314,7 @@ namespace Host
             Box<BoxCollider>("Tile_low", 6, 1, 12);
             A("Tile_low");
             Box<BoxCollider>("Tile_low/plan_3d", 6, 1, 12, "tile_jump");
-            foreach (var part in new[] { "collision_place", "sq", "Rock_02" }) O("Tile_low/plan_3d/" + part);
+            foreach (var part in new[] { "collision_place", "sq" }) O("Tile_low/plan_3d/" + part);
             C<RectTransform>("Tile_low/plan_3d/Canvas/auto").localScale = Vector3.zero;
             Prefab("Fail_low", "fail");
             Box<BoxCollider>("Fail_low", 6, 1, 12);

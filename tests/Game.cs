@@ -96,12 +96,12 @@ namespace Tests
             return account;
         }
 
-        /// <summary>Keeps every pop-up up, so that Messages lists all that were shown.</summary>
-        public static void HoldMessages()
+        /// <summary>Each pop-up stays that long; by default every pop-up stays up, so that Messages lists all that were shown.</summary>
+        public static void HoldMessages(float seconds = 1000)
         {
             var message = Object.FindObjectOfType<Message>();
-            message.MessageTime = 1000;
-            typeof(Message).GetField("Timer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, 1000f);
+            message.MessageTime = seconds;
+            typeof(Message).GetField("Timer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, seconds);
         }
 
         public static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
