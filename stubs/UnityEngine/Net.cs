@@ -21,18 +21,21 @@ namespace UnityEngine
         public static Uri Redirect(string url)
         {
             var uri = new Uri(url);
-            if (uri.IsFile) return uri;
+            if (uri.IsFile) return new Uri("file://" + File_path(url));
             var server = new UriBuilder(Address) { Path = uri.AbsolutePath, Query = uri.Query.TrimStart('?') };
             if (uri.Scheme.StartsWith("ws")) server.Scheme = server.Scheme == "https" ? "wss" : "ws";
             return server.Uri;
         }
+
+        /// <summary>The path of a file:// address, with as many slashes as it was written with.</summary>
+        internal static string File_path(string url) => "/" + url.Substring("file:".Length).TrimStart('/');
 
         internal static async Task<(int code, byte[] body, Dictionary<string, string> headers, string error)> Send(string method, string url, Dictionary<string, string> headers, byte[] body, string contentType)
         {
             try
             {
                 var uri = Redirect(url);
-                if (uri.IsFile) return (200, File.ReadAllBytes(uri.LocalPath), new Dictionary<string, string>(), null);
+                if (uri.IsFile) return (200, File.ReadAllBytes(File_path(url)), new Dictionary<string, string>(), null);
                 var request = new HttpRequestMessage(new HttpMethod(method), uri);
                 if (body != null) request.Content = new ByteArrayContent(body) { Headers = { { "Content-Type", contentType } } };
                 foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
@@ -71,7 +74,7 @@ namespace UnityEngine
         public string error => isDone ? task.Result.error : null;
         public string text => isDone ? System.Text.Encoding.UTF8.GetString(task.Result.body) : "";
         public byte[] bytes => isDone ? task.Result.body : new byte[0];
-        public AudioClip GetAudioClip() => new AudioClip(Path.GetFileName(new Uri(url).LocalPath));
+        public AudioClip GetAudioClip() => new AudioClip(Path.GetFileName(url));
         public void Dispose() { }
     }
 }
