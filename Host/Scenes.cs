@@ -301,24 +301,18 @@ namespace Host
             var resume = C<resume>("Canvas/Resume");
             C<Controller_mode>("Canvas/Pause").panel = A("Canvas/Resume");
 
-            Prefab("Tile", "plan2");
-            Box<BoxCollider>("Tile", 6, 1, 12);
-            A("Tile");
-            Box<BoxCollider>("Tile/plan_3d", 6, 1, 12, "tile_jump");
-            foreach (var part in new[] { "collision_place", "sq", "Rock_02" }) O("Tile/plan_3d/" + part);
-            C<RectTransform>("Tile/plan_3d/Canvas/auto").localScale = Vector3.zero;
-            Prefab("Fail", "fail");
-            Box<BoxCollider>("Fail", 6, 1, 12);
-            O("Fail/collision_place");
-            Prefab("Tile_low", "plan2");
-            Box<BoxCollider>("Tile_low", 6, 1, 12);
-            A("Tile_low");
-            Box<BoxCollider>("Tile_low/plan_3d", 6, 1, 12, "tile_jump");
-            foreach (var part in new[] { "collision_place", "sq" }) O("Tile_low/plan_3d/" + part);
-            C<RectTransform>("Tile_low/plan_3d/Canvas/auto").localScale = Vector3.zero;
-            Prefab("Fail_low", "fail");
-            Box<BoxCollider>("Fail_low", 6, 1, 12);
-            O("Fail_low/collision_place");
+            foreach (var (tile, fail, parts) in new[] { ("Tile", "Fail", new[] { "collision_place", "sq", "Rock_02" }), ("Tile_low", "Fail_low", new[] { "collision_place", "sq" }) })
+            {
+                Prefab(tile, "plan2");
+                Box<BoxCollider>(tile, 6, 1, 12);
+                A(tile);
+                Box<BoxCollider>(tile + "/plan_3d", 6, 1, 12, "tile_jump");
+                foreach (var part in parts) O(tile + "/plan_3d/" + part);
+                C<RectTransform>(tile + "/plan_3d/Canvas/auto").localScale = Vector3.zero;
+                Prefab(fail, "fail");
+                Box<BoxCollider>(fail, 6, 1, 12);
+                O(fail + "/collision_place");
+            }
             foreach (var (name, tag) in new[] { ("Coin", "Coin"), ("Gem", "gem"), ("X2", "X2"), ("Desred", "desred"), ("Auto", "auto"), ("Full", "full") })
             {
                 Prefab(name, tag);
