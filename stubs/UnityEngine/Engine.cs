@@ -252,7 +252,6 @@ namespace UnityEngine
             Time.deltaTime = real * Time.timeScale;
             Time.smoothDeltaTime = Time.deltaTime;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             Input.BeginFrame();
             StartPending();
             fixedTime += Time.deltaTime;
@@ -285,7 +284,6 @@ namespace UnityEngine
             }
             destroyQueue.Clear();
             if (nextScene is int next) { nextScene = null; LoadNow(next); }
-            Input.EndFrame();
         }
 
         static void StartPending()

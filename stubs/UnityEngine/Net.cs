@@ -73,7 +73,6 @@ namespace UnityEngine
         public override bool keepWaiting => !isDone;
         public string error => isDone ? task.Result.error : null;
         public string text => isDone ? System.Text.Encoding.UTF8.GetString(task.Result.body) : "";
-        public byte[] bytes => isDone ? task.Result.body : new byte[0];
         public AudioClip GetAudioClip() => new AudioClip(Path.GetFileName(url));
         public void Dispose() { }
     }
@@ -111,7 +110,6 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler;
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
 
@@ -131,7 +129,6 @@ namespace UnityEngine.Networking
             LocalServer.Send(method, url, headers, uploadHandler?.data, uploadHandler?.contentType).ContinueWith(t =>
             {
                 var (code, body, heads, err) = t.Result;
-                responseCode = code;
                 responseHeaders = heads;
                 if (downloadHandler != null) downloadHandler.data = body;
                 error = err;

@@ -147,11 +147,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) =>
             Engine.Start(this, (IEnumerator)GetType().GetMethod(methodName, Engine.Flags).Invoke(this, null));
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invoker { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
@@ -166,7 +164,6 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public int childCount => children.Count;
@@ -176,7 +173,6 @@ namespace UnityEngine
             get => _parent == null ? localPosition : _parent.position + localPosition;
             set => localPosition = _parent == null ? value : value - _parent.position;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)

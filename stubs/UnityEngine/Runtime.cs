@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1, time, deltaTime, unscaledDeltaTime, smoothDeltaTime, fixedDeltaTime = 0.02f;
-        public static int frameCount;
         public static float realtimeSinceStartup => (float)Engine.Now;
     }
 
@@ -93,7 +92,6 @@ namespace UnityEngine
         public static bool Idle => fed.Count == 0 && current.Length == 0;
         internal static void Clear() { fed.Clear(); current = new Touch[0]; acceleration = Vector3.zero; }
         internal static void BeginFrame() => current = fed.Count > 0 ? new[] { fed.Dequeue() } : new Touch[0];
-        internal static void EndFrame() { }
         public static int touchCount => current.Length;
         public static Touch[] touches => current;
         public static Touch GetTouch(int index) => current[index];
@@ -119,7 +117,7 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in live.Where(c => c.GetComponent<Rigidbody>() != null))
                 foreach (var b in live)
-                    if (a.gameObject != b.gameObject && a.Bounds(out var amin, out var amax) && b.Overlaps(a, amin, amax))
+                    if (a.gameObject != b.gameObject && b.Overlaps(a))
                     {
                         var key = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
                         if (!now.Add(key) || touching.Contains(key)) continue;
@@ -136,13 +134,14 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
-        public bool enabled = true, isTrigger = true;
+        public bool enabled = true;
         public Vector3 center;
-        internal virtual bool Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position + center; return true; }
-        internal virtual bool Overlaps(Collider other, Vector3 min, Vector3 max)
+        internal abstract void Bounds(out Vector3 min, out Vector3 max);
+        internal virtual bool Overlaps(Collider other)
         {
+            other.Bounds(out var min, out var max);
             Bounds(out var bmin, out var bmax);
             return bmin.x <= max.x && bmax.x >= min.x && bmin.y <= max.y && bmax.y >= min.y && bmin.z <= max.z && bmax.z >= min.z;
         }
@@ -151,26 +150,25 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        internal override bool Bounds(out Vector3 min, out Vector3 max)
+        internal override void Bounds(out Vector3 min, out Vector3 max)
         {
             min = transform.position + center - size / 2;
             max = transform.position + center + size / 2;
-            return true;
         }
     }
 
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        internal override bool Bounds(out Vector3 min, out Vector3 max)
+        internal override void Bounds(out Vector3 min, out Vector3 max)
         {
             var r = new Vector3(radius, radius, radius);
             min = transform.position + center - r;
             max = transform.position + center + r;
-            return true;
         }
-        internal override bool Overlaps(Collider other, Vector3 min, Vector3 max)
+        internal override bool Overlaps(Collider other)
         {
+            other.Bounds(out var min, out var max);
             var c = transform.position + center;
             var nearest = new Vector3(Math.Clamp(c.x, min.x, max.x), Math.Clamp(c.y, min.y, max.y), Math.Clamp(c.z, min.z, max.z));
             return Vector3.Distance(c, nearest) <= radius;
@@ -196,9 +194,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute, isPlaying;
-        public void Play() { isPlaying = true; if (!mute) Engine.Print("sound: " + (clip ? clip.name : "none") + " (" + name + ")"); }
-        public void Stop() => isPlaying = false;
+        public bool mute;
+        public void Play() { if (!mute) Engine.Print("sound: " + (clip ? clip.name : "none") + " (" + name + ")"); }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
