@@ -193,6 +193,8 @@ namespace Tests
             Game.Command("call Canvas/Pages Menu_Animation.open_Ticket_data");
             Game.Until(() => content.childCount == 2);
             Game.Command("call Canvas/Pages Menu_Animation.open_Ticket_data");
+            Game.Until(() => content.childCount == 0);
+            Game.Until(() => content.childCount == 2);
             Game.Run(0.5);
             var bubbles = content.Cast<Transform>().ToList();
             Assert.Equal(new[] { "Prefab_User(Clone)", "Prefab_Admin(Clone)" }, bubbles.Select(b => b.name));

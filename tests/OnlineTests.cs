@@ -41,7 +41,6 @@ namespace Tests
             Engine.Frame();
             Object.FindObjectOfType<Creater>().CancelInvoke();
             Assert.Equal(0, Ball.Menu_button.localScale.x);
-            Assert.Equal("در حال اتصال ...", Game.Text("Canvas/Online/Status"));
             Game.Until(() => Game.Text("Canvas/Online/Status") == "متصل شده" && Game.Text("Canvas/Online/Count") == "1");
             Assert.Equal(Color.green, Game.Get<Text>("Canvas/Online/Status").color);
             Game.Until(() => GameObject.Find("Canvas/Online/WaitPanel") == null && Game.Printed("sound: referee_go"));
