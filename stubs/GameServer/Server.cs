@@ -54,8 +54,9 @@ namespace GameServer
         public static void Main()
         {
             var server = new Server(Setting("MATCH_AFTER", 120), Setting("RESEND_TIMEOUT", 120));
-            server.Start(Setting("GAME_SERVER_PORT", 5080));
-            Console.WriteLine("game server stand-in on http://127.0.0.1:" + Setting("GAME_SERVER_PORT", 5080) + ", match at " + server.match_time.ToString(Time_format));
+            int port = Setting("GAME_SERVER_PORT", 5080);
+            server.Start(port);
+            Console.WriteLine("game server stand-in on http://127.0.0.1:" + port + ", match at " + server.match_time.ToString(Time_format));
             server.app.WaitForShutdownAsync().Wait();
         }
 
@@ -263,11 +264,14 @@ namespace GameServer
             }
             if (lost)
                 lock (accounts)
-                    accounts.FirstOrDefault(a => a.phone == phone)?.history.Add(new JObject
+                {
+                    var account = accounts.FirstOrDefault(a => a.phone == phone);
+                    account?.history.Add(new JObject
                     {
-                        ["user_id"] = accounts.First(a => a.phone == phone).id, ["competition_id"] = match_time.ToString("yyyyMMddHHmm"),
+                        ["user_id"] = account.id, ["competition_id"] = match_time.ToString("yyyyMMddHHmm"),
                         ["start_time"] = match_time.ToString(Time_format), ["time"] = DateTime.Now.ToString(Time_format), ["rank"] = rank.ToString(),
                     });
+                }
             await Send_list();
         }
 

@@ -154,7 +154,7 @@ namespace UnityEngine
             try
             {
                 var root = CopyTree(src, parent, map, pairs);
-            root.name += "(Clone)";
+                root.name += "(Clone)";
                 foreach (var (s, d) in pairs) CopyFields(s, d, map);
                 return root;
             }
