@@ -17,8 +17,8 @@ namespace Host
         public static void Register()
         {
             Engine.AddScene("mainmenu", MainMenu);
-            Engine.AddScene("Game_bdy", Game);
-            Engine.AddScene("scene2", Game);
+            Engine.AddScene("Game_bdy", () => Game(false));
+            Engine.AddScene("scene2", () => Game(true));
         }
 
         static GameObject O(string path, string tag = null)
@@ -262,7 +262,8 @@ namespace Host
             C<Update_item>("Items");
         }
 
-        static void Game()
+        /// <summary>The run; scene2, the online one, also holds the waiting-time panel.</summary>
+        static void Game(bool scene2)
         {
             built.Clear();
             var camera = C<maincamera>("Main Camera", "MainCamera");
@@ -413,7 +414,7 @@ namespace Host
             online.histor = new history();
             online.s = C<Image>("Canvas/Online/Referee");
             online.f = Sprites("three", "two", "one", "go").ToList();
-            online.settime = C<settime>("Canvas/Online/WaitPanel").transform;
+            if (scene2) online.settime = C<settime>("Canvas/Online/WaitPanel").transform;
             online.ball = ball.transform;
             online.pref = O("Removed").transform;
             online.place = O("Canvas/Online/Removed").transform;

@@ -36,23 +36,25 @@ namespace Tests
             Game.Load("mainmenu");
             Game.Until(() => Game.Text("Canvas/Tabs/Room/Countdown") != "");
             Assert.InRange(int.Parse(Game.Text("Canvas/Tabs/Room/Countdown")), 1, 4);
+            var other = Player(address, "09125550002", "Ali");
             Game.Until(() => Application.loadedLevel == 2);
             Assert.Equal("online", PlayerPrefs.GetString("Game_Mode"));
             Engine.Frame();
-            Object.FindObjectOfType<Creater>().CancelInvoke();
             Assert.Equal(0, Ball.Menu_button.localScale.x);
-            Game.Until(() => Game.Text("Canvas/Online/Status") == "متصل شده" && Game.Text("Canvas/Online/Count") == "1");
+            Game.Until(() => Game.Text("Canvas/Online/Status") == "متصل شده" && Game.Text("Canvas/Online/Count") == "2");
             Assert.Equal(Color.green, Game.Get<Text>("Canvas/Online/Status").color);
-            Game.Until(() => GameObject.Find("Canvas/Online/WaitPanel") == null && Game.Printed("sound: referee_go"));
-
-            var other = Player(address, "09125550002", "Ali");
-            Game.Until(() => Game.Text("Canvas/Online/Count") == "2");
-            Assert.Equal("09125550001\n09125550002\n", Game.Get<TMPro.TextMeshProUGUI>("Canvas/Online/Phones").text.Replace("\r", ""));
+            Assert.Equal("09125550002\n09125550001\n", Game.Get<TMPro.TextMeshProUGUI>("Canvas/Online/Phones").text.Replace("\r", ""));
             other.Abort();
             Game.Until(() => Game.Text("Canvas/Online/Count") == "1");
             Assert.Equal("Ali", GameObject.Find("Canvas/Online/Removed").transform.GetChild(0).Find("Text").GetComponent<Text>().text);
 
-            Object.FindObjectOfType<Creater>().late_start();
+            // Until "go" the run is held: two seconds into the referee, no tile and no fall.
+            Game.Until(() => Engine.Lines.ToList().Count(l => l == "sound: referee_ready (Server)") == 2);
+            Assert.NotNull(GameObject.Find("Canvas/Online/WaitPanel"));
+            Assert.Empty(Ball.tiles);
+            Assert.Equal(71, Ball.transform.position.y);
+            Game.Until(() => GameObject.Find("Canvas/Online/WaitPanel") == null && Game.Printed("sound: referee_go"));
+            Game.Until(() => Ball.tiles.Count > 0);
             Game.Until(() => Ball.end_game, 30);
             Assert.True(Ball.End_Animation.GetBool("on_win"));
             Assert.Equal("1", Game.Text("Canvas/End/Win"));
