@@ -21,8 +21,8 @@ public class LiveStore : MonoBehaviour
         FindObjectOfType<Dialog>().Show("دریافت جان اضافه؟", "براي دريافت جان اضافه کسر شود؟");
         yes = GameObject.Find("Canvas/Dialog/Image/dialog_border/Yes").GetComponent<Button>();
         no = GameObject.Find("Canvas/Dialog/Image/dialog_border/No").GetComponent<Button>();
-        yes.onClick.RemoveListener(yes_fun);
-        no.onClick.RemoveListener(no_fun);
+        yes.onClick.RemoveAllListeners();
+        no.onClick.RemoveAllListeners();
         yes.onClick.AddListener(yes_fun);
         no.onClick.AddListener(no_fun);
     }

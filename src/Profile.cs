@@ -42,8 +42,8 @@ public class Profile : MonoBehaviour
         FindObjectOfType<Dialog>().Show("خروج از حساب؟", "برای خروج از حساب کاربری خود کلیک کنید!");
         yes = GameObject.Find("Canvas/Dialog/Image/dialog_border/Yes").GetComponent<Button>();
         no = GameObject.Find("Canvas/Dialog/Image/dialog_border/No").GetComponent<Button>();
-        yes.onClick.RemoveListener(yes_fun);
-        no.onClick.RemoveListener(no_fun);
+        yes.onClick.RemoveAllListeners();
+        no.onClick.RemoveAllListeners();
         yes.onClick.AddListener(yes_fun);
         no.onClick.AddListener(no_fun);
     }

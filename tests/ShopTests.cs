@@ -53,6 +53,22 @@ namespace Tests
         }
 
         [Fact]
+        public void The_shared_dialog_runs_only_its_last_opening_a_cancelled_log_out_and_product_then_one_life_bought_still_signed_in()
+        {
+            var me = Game.Account("09120000032", "Shared", coin: 300);
+            var content = Shop(me);
+            Game.Command("call Canvas/Profile Profile.User_exit");
+            Game.Command("call Canvas/Dialog/Image/dialog_border/No Button.onClick");
+            Buy(content.GetChild(2), "No");
+            Buy(content.GetChild(0), "Yes");
+            Game.Run(1);
+            Assert.Equal("200", Game.Text("Canvas/Header/Coin"));
+            Assert.Equal("1", Game.Text("Canvas/Header/Live"));
+            Assert.Equal("Bearer " + me.token, PlayerPrefs.GetString("TKN"));
+            Assert.Single(Engine.Lines, l => l == "scene: mainmenu");
+        }
+
+        [Fact]
         public void A_coin_pack_is_refused_unpaid_with_its_message_and_a_paid_one_adds_its_coins()
         {
             Game.Install();
