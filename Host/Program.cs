@@ -31,6 +31,7 @@ namespace Host
                 lines.CompleteAdding();
             }) { IsBackground = true }.Start();
             Engine.Load(scene);
+            Engine.Frame();
             while (!Engine.QuitRequested)
             {
                 if (lines.TryTake(out var line)) Command(line);
@@ -67,7 +68,17 @@ namespace Host
             catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); }
         }
 
-        static GameObject Find(string path) => GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
+        /// <summary>The active object at path; a step name[n] picks the n-th child of that name.</summary>
+        static GameObject Find(string path)
+        {
+            int open = path.IndexOf('[');
+            if (open < 0) return GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
+            int slash = path.LastIndexOf('/', open), close = path.IndexOf(']', open);
+            string name = path.Substring(slash + 1, open - slash - 1), rest = path.Substring(close + 1).TrimStart('/');
+            var child = Find(path.Substring(0, slash)).transform.Cast<Transform>().Where(t => t.name == name)
+                .ElementAtOrDefault(int.Parse(path.Substring(open + 1, close - open - 1))) ?? throw new ArgumentException("no " + path.Substring(0, close + 1));
+            return rest == "" ? child.gameObject : child.Find(rest)?.gameObject ?? throw new ArgumentException("no active object at " + path);
+        }
 
         /// <summary>One finger touches the middle of the screen, moves by (dx, dy) over five frames and lifts.</summary>
         public static void Swipe(float dx, float dy)
@@ -108,22 +119,37 @@ namespace Host
             if (type == typeof(int)) return int.Parse(text);
             if (type == typeof(float)) return float.Parse(text);
             if (type == typeof(bool)) return bool.Parse(text);
+            if (type == typeof(GameObject)) return Find(text);
             if (typeof(Component).IsAssignableFrom(type)) return typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(Find(text), null);
             return text;
         }
 
         public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
-        /// <summary>Each active Text, InputField and TextMeshProUGUI under path, and each Animator's true bools.</summary>
+        /// <summary>Each active Text, InputField and TextMeshProUGUI under path, each Animator's true bools, and briefly what else a player sees.</summary>
         public static void Show(string path)
         {
             var roots = path == null ? Engine.Roots() : new[] { Find(path) };
             foreach (var g in roots.SelectMany(r => r.Tree()).Where(g => g.activeInHierarchy))
             {
                 string text = g.GetComponent<Text>()?.text ?? g.GetComponent<InputField>()?.text ?? g.GetComponent<TMPro.TextMeshProUGUI>()?.text;
-                if (text != null) Console.WriteLine(Path(g.transform) + ": " + text.Replace("\n", "\\n"));
                 var bools = g.GetComponent<Animator>()?.TrueBools.ToList();
-                if (bools?.Count > 0) Console.WriteLine(Path(g.transform) + ": [" + string.Join(", ", bools) + "]");
+                var seen = new[]
+                {
+                    g.transform.localScale.x == 0 ? "hidden" : null,
+                    g.GetComponent<Image>()?.sprite is Sprite sprite ? "picture " + sprite.name : null,
+                    g.GetComponent<Dropdown>() is Dropdown dropdown ? "value " + dropdown.value : null,
+                    g.GetComponent<Slider>() is Slider slider ? "value " + slider.value : null,
+                    g.GetComponent<Toggle>() is Toggle toggle ? "on " + toggle.isOn : null,
+                    g.GetComponent<Selectable>()?.interactable == false ? "cannot be pressed" : null,
+                }.Where(s => s != null).ToList();
+                var line = new[]
+                {
+                    text?.Replace("\n", "\\n"),
+                    bools?.Count > 0 ? "[" + string.Join(", ", bools) + "]" : null,
+                    seen.Count > 0 ? "(" + string.Join(", ", seen) + ")" : null,
+                }.Where(part => part != null).ToList();
+                if (line.Count > 0) Console.WriteLine(Path(g.transform) + ": " + string.Join(" ", line));
             }
         }
     }

@@ -221,6 +221,7 @@ namespace Host
             help.Help_Page = C<RectTransform>("Canvas/Help");
             help.back = C<RectTransform>("Canvas/Help/Back");
             help.sound = O("Sound").GetComponent<Sound_Main>();
+            O("Canvas/Help").transform.localScale = Vector3.zero;
             help.Help_text = new[] { "سکه ها: با هر سکه یک سکه می گیرید", "الماس ها: برای خرید جان", "جان: در مسابقه یک بار دیگر بازی کنید" };
             C<Image>("Canvas/Header/H1");
             C<Image>("Canvas/Header/H2");
@@ -268,7 +269,7 @@ namespace Host
             built.Clear();
             var camera = C<maincamera>("Main Camera", "MainCamera");
             C<Camera>("Main Camera");
-            A("Main Camera");
+            A("Main Camera").Clip("shake", 0.5f, "end_Anim");
             camera.distance = -25;
             var clock = C<timmme>("Canvas/Debug/Time");
             clock.d1 = Txt("Canvas/Debug/Time/Normal");
@@ -297,8 +298,9 @@ namespace Host
             Txt("Canvas/End/Win", "", "ontxt");
             C<End_Anim>("Canvas/End");
             C<fals>("Canvas/Heart");
+            A("Canvas/Heart").Clip("heart", 1, "f");
             C<falss>("Canvas/Lose");
-            A("Canvas/Lose");
+            A("Canvas/Lose").Clip("lose", 1, "f");
             var resume = C<resume>("Canvas/Resume");
             C<Controller_mode>("Canvas/Pause").panel = A("Canvas/Resume");
 
@@ -317,7 +319,7 @@ namespace Host
             foreach (var (name, tag) in new[] { ("Coin", "Coin"), ("Gem", "gem"), ("X2", "X2"), ("Desred", "desred"), ("Auto", "auto"), ("Full", "full") })
             {
                 Prefab(name, tag);
-                Box<SphereCollider>(name, name == "Coin" ? 0.5f : 1, 0, 0);
+                Box<BoxCollider>(name, 6, 8, 12);
                 C<rotate>(name);
             }
             Prefab("Bomb", "bomb");

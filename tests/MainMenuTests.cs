@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -185,7 +186,7 @@ namespace Tests
         {
             var me = Game.Account("09120000005", "Neda");
             me.tickets.Add(Row("sender", "user", "message", "سلام", "time", "t1"));
-            me.tickets.Add(Row("sender", "admin", "message", "سلام، بفرمایید", "time", "t2"));
+            new System.Net.Http.HttpClient().PostAsync(Game.Address + "/support/reply", new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { ["phone"] = me.phone, ["message"] = "سلام، بفرمایید" })).Wait();
             Game.Install(("TKN", "Bearer " + me.token));
             Game.Load("mainmenu");
             Game.HoldMessages();
@@ -226,8 +227,9 @@ namespace Tests
         public void History_shows_up_to_ten_competitions_with_their_participants()
         {
             var me = Game.Account("09120000006", "Omid");
+            var players = new[] { me, Game.Account("09120000007", "Player2"), Game.Account("09120000008", "Player3") };
             for (int i = 0; i < 12; i++)
-                me.history.Add(Row("user_id", me.id, "competition_id", i < 3 ? "1" : "c" + i, "start_time", "s" + i, "time", "e" + i, "rank", (i + 1).ToString()));
+                players[i < 3 ? i : 0].history.Add(Row("user_id", players[i < 3 ? i : 0].id, "competition_id", i < 3 ? "1" : "c" + i, "start_time", "s" + i, "time", "e" + i, "rank", (i + 1).ToString()));
             Game.Install(("TKN", "Bearer " + me.token));
             Game.Load("mainmenu");
             Game.Until(() => Object.FindObjectOfType<All_data>().Uco_id.Count == 12);

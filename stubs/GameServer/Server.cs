@@ -27,7 +27,8 @@ namespace GameServer
 
     /// <summary>
     /// Settings: GAME_SERVER_PORT (5080), MATCH_AFTER (the match starts that many seconds after
-    /// the server, 120) and RESEND_TIMEOUT (seconds before another recovery code, 120).
+    /// the server, 120), RESEND_TIMEOUT (seconds before another recovery code, 120) and
+    /// AD_STATUS (the ad reply's status, "true").
     /// </summary>
     public class Server
     {
@@ -78,9 +79,11 @@ namespace GameServer
             app.MapPost("/app/ticket-add", Form(Ticket_add));
             app.MapPost("/app/ticket-list", Form((f, a) => a == null ? Error("unknown token") : Ok("", new JArray(a.tickets))));
             app.MapPost("/app/user-info", Form(User_info));
-            app.MapPost("/app/user-competition", Form((f, a) => new JArray(a?.history ?? new List<JObject>())));
+            app.MapPost("/app/user-competition", Form((f, a) => new JArray(accounts.SelectMany(o => o.history)
+                .Where(row => a != null && a.history.Any(mine => (string)mine["competition_id"] == (string)row["competition_id"])))));
+            app.MapPost("/support/reply", Form(Support_reply));
             app.MapPost("/game-init", () => Json(new JObject { ["data"] = new JObject { ["serverTime"] = DateTime.Now.ToString(Time_format), ["gameTime"] = match_time.ToString(Time_format) } }));
-            app.MapGet("/sd-game/NEW_GOLDENCARS_FILE/info_ad.php", () => Json(new JObject { ["status"] = "true", ["link_website"] = "https://www.game-server.example/", ["link_picture"] = "https://www.game-server.example/sd-game/ad.png" }));
+            app.MapGet("/sd-game/NEW_GOLDENCARS_FILE/info_ad.php", () => Json(new JObject { ["status"] = Environment.GetEnvironmentVariable("AD_STATUS") ?? "true", ["link_website"] = "https://www.game-server.example/", ["link_picture"] = "https://www.game-server.example/sd-game/ad.png" }));
             app.MapGet("/sd-game/ad.png", () => Results.File(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "ad.png")), "image/png"));
             app.StartAsync().Wait();
             _ = Match_clock();
@@ -193,9 +196,21 @@ namespace GameServer
         JToken Ticket_add(IFormCollection f, Account a)
         {
             if (a == null) return Error("ابتدا وارد حساب شوید");
-            a.tickets.Add(new JObject { ["sender"] = "user", ["message"] = f["message"].ToString(), ["time"] = DateTime.Now.ToString(Time_format) });
+            Keep_ticket(a, "user", f["message"]);
             return Ok("پیام شما ارسال شد");
         }
+
+        /// <summary>Support (not the game) answers a player by phone: the message is kept in their tickets from "admin".</summary>
+        JToken Support_reply(IFormCollection f, Account _)
+        {
+            var a = accounts.FirstOrDefault(o => o.phone == f["phone"]);
+            if (a == null) return Error("phone");
+            Keep_ticket(a, "admin", f["message"]);
+            return Ok("");
+        }
+
+        static void Keep_ticket(Account a, string sender, string message) =>
+            a.tickets.Add(new JObject { ["sender"] = sender, ["message"] = message, ["time"] = DateTime.Now.ToString(Time_format) });
 
         JToken User_info(IFormCollection f, Account a)
         {

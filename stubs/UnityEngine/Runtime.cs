@@ -179,7 +179,15 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => bools[name] = value;
+        readonly Dictionary<string, (float length, string endEvent)> clips = new Dictionary<string, (float, string)>();
+        /// <summary>The scene names the clip that a bool plays: its length, and the method its end event calls.</summary>
+        public void Clip(string name, float length, string endEvent) => clips[name] = (length, endEvent);
+        public void SetBool(string name, bool value)
+        {
+            if (value && !GetBool(name) && clips.TryGetValue(name, out var clip))
+                foreach (var b in Engine.Components(gameObject).OfType<MonoBehaviour>()) b.Invoke(clip.endEvent, clip.length);
+            bools[name] = value;
+        }
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public IEnumerable<string> TrueBools => bools.Where(b => b.Value).Select(b => b.Key);
     }
