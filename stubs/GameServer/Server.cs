@@ -41,6 +41,7 @@ namespace GameServer
         public readonly Dictionary<WebSocket, int> tiles = new Dictionary<WebSocket, int>();
         readonly int resend;
         public readonly DateTime match_time;
+        readonly string ad_status = Environment.GetEnvironmentVariable("AD_STATUS") ?? "true";
         bool started;
         WebApplication app;
 
@@ -79,11 +80,11 @@ namespace GameServer
             app.MapPost("/app/ticket-add", Form(Ticket_add));
             app.MapPost("/app/ticket-list", Form((f, a) => a == null ? Error("unknown token") : Ok("", new JArray(a.tickets))));
             app.MapPost("/app/user-info", Form(User_info));
-            app.MapPost("/app/user-competition", Form((f, a) => new JArray(accounts.SelectMany(o => o.history)
-                .Where(row => a != null && a.history.Any(mine => (string)mine["competition_id"] == (string)row["competition_id"])))));
+            app.MapPost("/app/user-competition", Form((f, a) => new JArray(a == null ? Enumerable.Empty<JObject>() : accounts.SelectMany(o => o.history)
+                .Where(row => a.history.Any(mine => (string)mine["competition_id"] == (string)row["competition_id"])))));
             app.MapPost("/support/reply", Form(Support_reply));
             app.MapPost("/game-init", () => Json(new JObject { ["data"] = new JObject { ["serverTime"] = DateTime.Now.ToString(Time_format), ["gameTime"] = match_time.ToString(Time_format) } }));
-            app.MapGet("/sd-game/NEW_GOLDENCARS_FILE/info_ad.php", () => Json(new JObject { ["status"] = Environment.GetEnvironmentVariable("AD_STATUS") ?? "true", ["link_website"] = "https://www.game-server.example/", ["link_picture"] = "https://www.game-server.example/sd-game/ad.png" }));
+            app.MapGet("/sd-game/NEW_GOLDENCARS_FILE/info_ad.php", () => Json(new JObject { ["status"] = ad_status, ["link_website"] = "https://www.game-server.example/", ["link_picture"] = "https://www.game-server.example/sd-game/ad.png" }));
             app.MapGet("/sd-game/ad.png", () => Results.File(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "ad.png")), "image/png"));
             app.StartAsync().Wait();
             _ = Match_clock();
