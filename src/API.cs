@@ -38,7 +38,7 @@ public class API : MonoBehaviour
 
     IEnumerator Read(string Url, System.Action<string> Use)
     {
-        UnityWebRequest www = UnityWebRequest.Post(Url, new WWWForm());
+        using UnityWebRequest www = UnityWebRequest.Post(Url, new WWWForm());
         www.SetRequestHeader("Authorization", PlayerPrefs.GetString("TKN"));
         yield return www.SendWebRequest();
         if (www.result == UnityWebRequest.Result.Success)

@@ -190,9 +190,8 @@ public class All_data : MonoBehaviour
         //Game_info
         if (check_def == false)
         {
-            // float.Parse uses the device culture, so a version like "1.5" can fail to parse where
-            // the decimal separator is a comma.
-            PlayerPrefs.SetFloat("Version", float.Parse(message_from_server.data.game.version));
+            // The server writes the version with a dot, whatever the device's culture.
+            PlayerPrefs.SetFloat("Version", float.Parse(message_from_server.data.game.version, System.Globalization.CultureInfo.InvariantCulture));
 
             GameObject.FindObjectOfType<GameRoom>().info_fun();
         }

@@ -10,7 +10,7 @@ public class Check_Net : MonoBehaviour
     /// </summary>
     public IEnumerator CheckInternetConnection(Action<bool> action)
     {
-        UnityWebRequest www = UnityWebRequest.Get("https://server.example/");
+        using UnityWebRequest www = UnityWebRequest.Get("https://server.example/");
         yield return www.SendWebRequest();
         action(www.result == UnityWebRequest.Result.Success);
     }

@@ -49,6 +49,14 @@ public class Forget : MonoBehaviour
         using (UnityWebRequest www = UnityWebRequest.Post("https://api.quizroom.example/account/recovery-password-code", form))
         {
             yield return www.SendWebRequest();
+            if (www.isNetworkError || www.isHttpError)
+            {
+                // Nothing was sent: the code field is as it was before this request.
+                FindObjectOfType<Loading>().clear_list("1402");
+                Validattion_Code.interactable = Pass.interactable;
+                FindObjectOfType<Message>().Show("خطا در ارتباط با سرور!", "error");
+                yield break;
+            }
 
             string Debug = www.downloadHandler.text;
 
@@ -71,6 +79,7 @@ public class Forget : MonoBehaviour
                 case "error":
                     
                     FindObjectOfType<Loading>().clear_list("1402");                    
+                    bool Shown = false;
                     for (int j = 0; j < jd["info"]["errors_code"].Count; j++)
                     {
 
@@ -93,7 +102,8 @@ public class Forget : MonoBehaviour
                                 Validation_Time = false;
                                 FindObjectOfType<Loading>().clear_list("1402");
                                 int Errors = Convert.ToInt32(jd["info"]["errors"].Count);
-                                for (int i = 0; i < Errors; i++) FindObjectOfType<Message>().Show(jd["info"]["errors"][i].Value, "error");                             
+                                for (int i = 0; i < Errors && !Shown; i++) FindObjectOfType<Message>().Show(jd["info"]["errors"][i].Value, "error");                             
+                                Shown = true;
                                 break;
                         }
                         
@@ -167,10 +177,11 @@ public class Forget : MonoBehaviour
 
                 yield return wr.SendWebRequest();
                 string temp = wr.GetResponseHeader("auth-token");
-                PlayerPrefs.SetString("TKN", "Bearer " + temp);
+                if (!string.IsNullOrEmpty(temp)) PlayerPrefs.SetString("TKN", "Bearer " + temp);
                 
                 if (wr.isNetworkError || wr.isHttpError)
                 {
+                    FindObjectOfType<Loading>().clear_list("1403");
                     FindObjectOfType<Message>().Show("خطا در ارتباط با سرور!", "error");
                 }
 
@@ -182,7 +193,8 @@ public class Forget : MonoBehaviour
                     string status = jd["info"]["status"].Value;
                     if (status == "ok")
                     {
-                        PlayerPrefs.SetString("password", jd["data"]["password"].Value);
+                        // The password is not kept on the device; a copy kept before is removed.
+                        PlayerPrefs.DeleteKey("password");
                         FindObjectOfType<Loading>().clear_list("1403");
                         FindObjectOfType<Message>().Show(jd["info"]["message"].Value, "successful");
                         FindObjectOfType<Menu_Animation>().Open_Anim("SignIn");

@@ -28,6 +28,7 @@ public class G_Ball : MonoBehaviour
 
     public void create()
     {
+        StopAllCoroutines();
         product_id.Clear();
         product_name.Clear();
         product_price.Clear();

@@ -19,6 +19,7 @@ public class History : MonoBehaviour
     {
        
         foreach (Transform child in Content_Place.transform) GameObject.Destroy(child.gameObject);
+        StopAllCoroutines();
         StartCoroutine(create_History());
 
     }//public void create

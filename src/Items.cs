@@ -139,7 +139,7 @@ public class Items : MonoBehaviour
         string Url = "https://game.example/app/update-item";
         string TKN = PlayerPrefs.GetString("TKN");
 
-        UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Post(Url, form);
+        using UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Post(Url, form);
         www.SetRequestHeader("Authorization", TKN);
 
         yield return www.SendWebRequest();

@@ -127,7 +127,7 @@ public class Profile : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("username", username.text);
         form.AddField("full_name", fullname.text);
-        UnityWebRequest www = UnityWebRequest.Post("https://game.example/account/update-info", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://game.example/account/update-info", form);
         www.SetRequestHeader("Authorization", PlayerPrefs.GetString("TKN"));
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
@@ -168,7 +168,7 @@ public class Profile : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("current_password", password.text);
         form.AddField("new_password", re_new_password.text);
-        UnityWebRequest www = UnityWebRequest.Post("https://game.example/account/update-password", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://game.example/account/update-password", form);
         www.SetRequestHeader("Authorization", PlayerPrefs.GetString("TKN"));
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
@@ -183,7 +183,8 @@ public class Profile : MonoBehaviour
             {
                 case "ok":
                     FindObjectOfType<Message>().Show(jd["info"]["message"].Value, "successful");
-                    PlayerPrefs.SetString("password", re_new_password.text);
+                    // The password is not kept on the device; a copy kept before is removed.
+                    PlayerPrefs.DeleteKey("password");
                     password.text = "";
                     re_new_password.text = "";
                     new_password.text = "";

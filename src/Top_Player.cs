@@ -47,6 +47,7 @@ public class Top_Player : MonoBehaviour
             Destroy(child.gameObject);
         }
         
+        StopAllCoroutines();
         StartCoroutine(Top_player());
     }
 
@@ -77,7 +78,7 @@ public class Top_Player : MonoBehaviour
 
         form.AddField("sorting_index", Item_Name);
 
-        UnityWebRequest www = UnityWebRequest.Post("https://server.example/app/top-player", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://server.example/app/top-player", form);
         www.SetRequestHeader("Authorization", PlayerPrefs.GetString("TKN"));
         yield return www.SendWebRequest();
 

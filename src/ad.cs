@@ -40,7 +40,7 @@ public class ad : MonoBehaviour
 
     IEnumerator read_ad_data(Action<string> js)
     {
-        var www = UnityWebRequest.Get("https://www.game-server.example/sd-game/NEW_GOLDENCARS_FILE/info_ad.php");
+        using var www = UnityWebRequest.Get("https://www.game-server.example/sd-game/NEW_GOLDENCARS_FILE/info_ad.php");
         www.SetRequestHeader("Authorization", "Bearer YOUR_API_TOKEN");
         yield return www.SendWebRequest();
 
@@ -73,7 +73,7 @@ public class ad : MonoBehaviour
 
     IEnumerator DownloadImage(string url)
     {
-        UnityWebRequest request = UnityWebRequestTexture.GetTexture(url);
+        using UnityWebRequest request = UnityWebRequestTexture.GetTexture(url);
 
         // ارسال درخواست و انتظار پاسخ
         yield return request.SendWebRequest();

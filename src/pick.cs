@@ -83,7 +83,8 @@ public class pick : MonoBehaviour
     {
         if(PlayerPrefs.GetString("MusicPath") != "")
         {
-            WWW request = new WWW(path);
+            using WWW request = new WWW(path);
+            yield return request;
             if (request.error != null)
             {
                 Debug.Log(request.error);

@@ -54,7 +54,7 @@ public class start_server : MonoBehaviour
 	{
 		WWWForm form = new WWWForm();
 
-		WWW www = new WWW(url, form);
+		using WWW www = new WWW(url, form);
 		yield return www;
 
 		if (www.error == null)

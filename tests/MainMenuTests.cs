@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -24,8 +25,13 @@ namespace Tests
             var me = Game.Account("09120000001", "Sara", coin: 80, gem: 3, live: 1, score: 40);
             me.history.Add(Row("user_id", me.id, "competition_id", "7", "start_time", "s", "time", "t", "rank", "2"));
             Game.Install(("TKN", "Bearer " + me.token), ("code13", Game.Encode(50)), ("code14", Game.Encode(7)));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
             Game.Load("mainmenu");
             Game.Until(() => Game.Text("Canvas/Header/Username") == "Sara");
+            Game.Run(0.2);
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(1, PlayerPrefs.GetFloat("Version"));
             Assert.Equal("80", Game.Text("Canvas/Header/Coin"));
             Assert.Equal("7", Game.Text("Canvas/Header/Gem"));
             Assert.Equal(new[] { 80, 7, 1, 40 }, new[] { "code13", "code14", "code15", "code12" }.Select(Game.Decode));
@@ -57,6 +63,18 @@ namespace Tests
             Game.Install();
             Game.Load("mainmenu");
             Game.HoldMessages();
+            // With the server down each request says so, and its loading closes as after a reply.
+            Game.ServerDown();
+            Game.Command("call Canvas/Forget Forget.click");
+            Game.Until(() => Game.Messages().Contains("خطا در ارتباط با سرور!"));
+            Game.Command("type Canvas/Forget/Code 1");
+            Game.Command("call Canvas/Forget Forget.Click_Change");
+            Game.Until(() => Game.Messages().Count(m => m == "خطا در ارتباط با سرور!") == 2);
+            Game.Run(2);
+            Assert.False(Game.Get<Animator>("Canvas/Loading").GetBool("Loading_page"));
+            Game.Command("type Canvas/Forget/Code");
+            Game.Point();
+
             Game.Command("type Canvas/Forget/Phone 0912");
             Game.Command("call Canvas/Forget Forget.click");
             Game.Until(() => Game.Messages().Contains("شماره موبایل معتبر نیست"));
@@ -79,13 +97,13 @@ namespace Tests
             Game.Command("type Canvas/Forget/Code 1");
             Game.Command("call Canvas/Forget Forget.Click_Change");
             Game.Until(() => Game.Messages().Contains("کد وارد شده اشتباه است"));
-            Assert.Equal(new[] { "کلمه های عبور مغایر است!", "کد ارسالی را وارد کنید" }, Game.Messages().Skip(2).Take(2));
+            Assert.Equal(new[] { "کلمه های عبور مغایر است!", "کد ارسالی را وارد کنید" }, Game.Messages().Skip(4).Take(2));
 
             Game.Command("type Canvas/Forget/Code " + code);
             Game.Command("call Canvas/Forget Forget.Click_Change");
             var account = Game.Server.accounts.First(a => a.phone == "09120000002");
             Game.Until(() => PlayerPrefs.GetString("TKN") == "Bearer " + account.token && Game.Field("Canvas/Forget/Phone") == "");
-            Assert.Equal("new1", PlayerPrefs.GetString("password"));
+            Assert.False(PlayerPrefs.HasKey("password"));
             Assert.True(Game.Get<Animator>("Canvas/Pages").GetBool("SignIn"));
             Assert.Equal("", Game.Field("Canvas/Forget/Code") + Game.Field("Canvas/Forget/Pass") + Game.Field("Canvas/Forget/Re_Pass"));
         }
@@ -147,6 +165,7 @@ namespace Tests
             Game.Command("type Canvas/Profile/Password pass");
             Game.Command("call Canvas/Profile Profile.change_pass_fun");
             Game.Until(() => me.password == "p2" && Game.Field("Canvas/Profile/Password") == "");
+            Assert.False(PlayerPrefs.HasKey("password"));
             Game.Command("call Canvas/Profile Profile.Show_About");
             Assert.Equal("بازی توپ و کاشی", Game.Text("Canvas/Profile/About"));
 

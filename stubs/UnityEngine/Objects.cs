@@ -150,6 +150,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) =>
             Engine.Start(this, (IEnumerator)GetType().GetMethod(methodName, Engine.Flags).Invoke(this, null));
+        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invoker { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });

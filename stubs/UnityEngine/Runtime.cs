@@ -69,6 +69,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, new JValue(value ?? ""));
         public static bool HasKey(string key) => All.ContainsKey(key);
         public static void DeleteAll() => All.Clear();
+        public static void DeleteKey(string key) => All.Remove(key);
         public static void Save() { if (values != null) File.WriteAllText(Path, JsonConvert.SerializeObject(values, Formatting.Indented)); }
         public static IEnumerable<string> Lines() => All.Select(p => p.Key + " = " + p.Value);
     }
