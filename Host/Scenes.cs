@@ -381,7 +381,7 @@ namespace Host
             ball.acceleration_T = Txt("Canvas/Debug/Acceleration");
             ball.info_jump = Sprites("perfect", "good", "bad");
             ball.particle_coll = new[] { O("HitParticle").transform, O("FailParticle").transform };
-            ball.item_list = Sprites("x2", "bomb", "desred", "gem", "auto").ToList();
+            ball.item_list = Sprites("x2", "bomb", "desred", "full", "auto").ToList();
             ball.Bomb_prefab = O("Explosion").transform;
             ball.End_Animation = A("Canvas/End");
             ball.heart = A("Canvas/Heart");

@@ -350,8 +350,7 @@ public class Creater : MonoBehaviour
                         }
                     }
                 // Bomb targets 10 to 12 tiles ahead, moving 2 past a failing tile on the same
-                // number; since the scan runs once in list order, a clash with an earlier entry
-                // after moving is not rechecked.
+                // number; after each move the scan starts again, so it never lands on a failing tile.
                 int rndplace_bomb = Random.Range(0, 3);
                 if(!creater_name.Contains("bomb")){
                     int tempbombfail = name_number + 10 + rndplace_bomb;
@@ -362,15 +361,17 @@ public class Creater : MonoBehaviour
                             if(creater_count[i] == tempbombfail)
                             {
                                 tempbombfail = tempbombfail + 2;
+                                i = -1;
                             }
                         }
                     }
-                    // A tenth tile is the moving one, so the bomb is pushed one further; e.g. 40
-                    // becomes 41.
+                    // A tenth tile is the moving one, so the bomb is pushed one further (e.g. 40
+                    // becomes 41), then two at a time past any entry already there.
                     if(tempbombfail % 10 == 0)
                     {
                         
                         tempbombfail += 1;
+                        while (creater_count.Contains(tempbombfail)) tempbombfail += 2;
                     }
                     creater_count.Add(tempbombfail);
                     creater_name.Add("bomb");

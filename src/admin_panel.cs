@@ -19,7 +19,7 @@ public class admin_panel: MonoBehaviour
 
     async void start_online_admin()
     {
-        websocket = new WebSocket("ws://203.0.113.10:3000/socket.io/?EIO=4&transport=websocket");
+        websocket = new WebSocket("wss://203.0.113.10:3000/socket.io/?EIO=4&transport=websocket");
         websocket.OnOpen += () =>
         {
             Debug.Log("Connection open!");

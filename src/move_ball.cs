@@ -648,7 +648,7 @@ public class move_ball : MonoBehaviour {
             if (item_full != "full")
             {
                 item_full = "full";
-                add_show_item("full", item_list[4]);
+                add_show_item("full", item_list[3]);
                 // force 25 makes jumps higher for the 0.5 seconds End_full waits before putting it
                 // back to 10.
                 force = 25;

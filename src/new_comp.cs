@@ -50,7 +50,7 @@ public class new_comp : MonoBehaviour
     }
     async void start_server()
     {
-        string ws_url = "ws://203.0.113.10:5000/socket.io/?EIO=4&transport=websocket";
+        string ws_url = "wss://203.0.113.10:5000/socket.io/?EIO=4&transport=websocket";
         server_status.text = "در حال اتصال ...";
         server_status.color = Color.white;
         websocket = new WebSocket(ws_url);
@@ -69,7 +69,8 @@ public class new_comp : MonoBehaviour
             server_status.text = "عدم اتصال";
             server_status.color = Color.red;
             isWebSocketConnected = false; // به‌روز رسانی وضعیت اتصال
-            start_server();
+            // The connection is tried again a second later, not at once.
+            Invoke("start_server", 1f);
         };
         websocket.OnClose += (e) =>
         {
@@ -296,7 +297,7 @@ public class new_comp : MonoBehaviour
 
         UploadHandlerRaw uploader = new UploadHandlerRaw(jsonBinary);
         uploader.contentType = "application/json";
-        UnityWebRequest www = new UnityWebRequest(url, "POST", handlerBuffer, uploader);
+        using UnityWebRequest www = new UnityWebRequest(url, "POST", handlerBuffer, uploader);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError)

@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void The_match_is_won_with_three_players_or_fewer_left_and_lost_with_more()
+        public void The_match_is_won_with_three_players_or_fewer_left_and_lost_with_more_and_a_refused_connection_is_tried_once_a_second()
         {
             var ball = Online(0);
             var online = Object.FindObjectOfType<new_comp>();
@@ -120,6 +120,13 @@ namespace Tests
             online.endGame();
             Assert.True(ball.End_Animation.GetBool("on_win"));
             Assert.Equal("3", Game.Text("Canvas/End/Win"));
+
+            Game.Install(("Game_Mode", "online"));
+            Game.ServerDown();
+            Game.Load("scene2");
+            Game.Run(1.5);
+            Assert.InRange(Engine.Lines.Count(l => l.StartsWith("Error: Error! ")), 1, 2);
+            Assert.Equal("عدم اتصال", Game.Text("Canvas/Online/Status"));
         }
 
         static float Countdown(string now, string match)

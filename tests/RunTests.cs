@@ -125,6 +125,19 @@ namespace Tests
             Assert.Single(GameObject.FindGameObjectsWithTag("X2"));
             Assert.DoesNotContain(26, creater.creater_count);
             Assert.Contains("gem", creater.creater_name);
+
+            // A bomb moved past a failing tile, or off a tenth tile, never lands on another one.
+            foreach (var (number, fails) in new[] { (30, new[] { 43, 41, 42, 39 }), (29, new[] { 41, 38, 39, 42 }) })
+                for (int k = 0; k < 30; k++)
+                {
+                    creater.creater_count.Clear();
+                    creater.creater_name.Clear();
+                    creater.creater_count.AddRange(fails);
+                    creater.creater_name.AddRange(fails.Select(_ => "fail"));
+                    creater.name_number = number;
+                    creater.creater_fun();
+                    Assert.DoesNotContain(creater.creater_count[creater.creater_name.IndexOf("bomb")], fails);
+                }
         }
 
         [Fact]
