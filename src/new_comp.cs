@@ -70,7 +70,7 @@ public class new_comp : MonoBehaviour
             server_status.color = Color.red;
             isWebSocketConnected = false; // به‌روز رسانی وضعیت اتصال
             // The connection is tried again a second later, not at once.
-            Invoke("start_server", 1f);
+            StartCoroutine(reconnect());
         };
         websocket.OnClose += (e) =>
         {
@@ -138,6 +138,12 @@ public class new_comp : MonoBehaviour
         s.sprite = f[3];
         yield return new WaitForSecondsRealtime(0.3f);
         s.transform.GetComponent<RectTransform>().localScale = new Vector2(0, 0);
+    }
+
+    private IEnumerator reconnect()
+    {
+        yield return new WaitForSecondsRealtime(1);
+        start_server();
     }
 
     private async void Update()

@@ -124,8 +124,10 @@ namespace Tests
             Game.Install(("Game_Mode", "online"));
             Game.ServerDown();
             Game.Load("scene2");
-            Game.Run(1.5);
-            Assert.InRange(Engine.Lines.Count(l => l.StartsWith("Error: Error! ")), 1, 2);
+            // Held by the waiting panel, the match's socket is tried at 0, 1 and 2 seconds (with one
+            // error from admin_panel's socket).
+            Game.Run(2.5);
+            Assert.InRange(Engine.Lines.Count(l => l.StartsWith("Error: Error! ")), 3, 4);
             Assert.Equal("عدم اتصال", Game.Text("Canvas/Online/Status"));
         }
 
