@@ -67,6 +67,8 @@ namespace Tests
             Assert.Null(GameObject.Find("Check"));
             Game.NoErrors();
             Engine.Quit();
+            // The match's socket closes here, not in the next test's scene.
+            Game.Until(() => Engine.Lines.Count(l => l == "Connection closed!") == 2);
         }
 
         static move_ball Online(int lives)
