@@ -27,10 +27,13 @@ namespace Tests
             Game.Install(("TKN", "Bearer " + me.token), ("code13", Game.Encode(50)), ("code14", Game.Encode(7)));
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
-            Game.Load("mainmenu");
-            Game.Until(() => Game.Text("Canvas/Header/Username") == "Sara");
-            Game.Run(0.2);
-            CultureInfo.CurrentCulture = culture;
+            try
+            {
+                Game.Load("mainmenu");
+                Game.Until(() => Game.Text("Canvas/Header/Username") == "Sara");
+                Game.Run(0.2);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
             Assert.Equal(1, PlayerPrefs.GetFloat("Version"));
             Assert.Equal("80", Game.Text("Canvas/Header/Coin"));
             Assert.Equal("7", Game.Text("Canvas/Header/Gem"));
