@@ -73,24 +73,24 @@ public class Creater : MonoBehaviour
                 if (!move_b.GetComponent<move_ball>().auto_jump)
                 {
                     Vector3 temps = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 1, g.transform.position.z);
-                    Transform _iysel = Instantiate(auto, temps, Quaternion.identity);
+                    Instantiate(auto, temps, Quaternion.identity);
                 }
                 break;
             case "x2":
 
                 Vector3 tempx2 = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 2, g.transform.position.z);
-                    Transform x2 = Instantiate(X2_per, tempx2, Quaternion.identity);
+                    Instantiate(X2_per, tempx2, Quaternion.identity);
         
                 break;
             case "desred":
                
                     Vector3 tempdesred = new Vector3(g.transform.position.x + Random.Range(-3, 3), g.transform.position.y + 3, g.transform.position.z);
-                    Transform yiy = Instantiate(Destroy_red, tempdesred, Quaternion.identity);
+                    Instantiate(Destroy_red, tempdesred, Quaternion.identity);
 
                 break;
             case "gem":
                     Vector3 tempgem = new Vector3(g.transform.position.x, g.transform.position.y + 3, g.transform.position.z);
-                    Transform iyiy = Instantiate(Gem, tempgem, Quaternion.identity);
+                    Instantiate(Gem, tempgem, Quaternion.identity);
                 break;
             case "fail":
              
@@ -151,9 +151,7 @@ public class Creater : MonoBehaviour
                     obj.Find("plan_3d/sq").GetComponent<Transform>().gameObject.SetActive(false);
                     obj.Find("plan_3d/Rock_02").GetComponent<Transform>().gameObject.SetActive(false);
                 }
-                Vector3 temp = new Vector3(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
-                Transform
-                    nan = Instantiate(Bomb, temp, Quaternion.identity);
+                Instantiate(Bomb, obj.position, Quaternion.identity);
                 break;
 
             default:
@@ -338,13 +336,12 @@ public class Creater : MonoBehaviour
                     }
                     if (sayctemp < 5)
                     {
-                        int temp1 = name_number + 8 + rndfail;
-                        if (temp1 % 10 != 0)
+                        int fail_number = name_number + 8 + rndfail;
+                        if (fail_number % 10 != 0)
                         {
-                            bool temp2 = creater_count.Contains(name_number + 8 + rndfail);
-                            if (!temp2)
+                            if (!creater_count.Contains(fail_number))
                             {
-                                creater_count.Add(name_number + 8 + rndfail);
+                                creater_count.Add(fail_number);
                                 creater_name.Add("fail");
                             }
                         }

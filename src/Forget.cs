@@ -58,9 +58,7 @@ public class Forget : MonoBehaviour
                 yield break;
             }
 
-            string Debug = www.downloadHandler.text;
-
-            JSONNode jd = JSON.Parse(Debug);
+            JSONNode jd = JSON.Parse(www.downloadHandler.text);
             string status = jd["info"]["status"].Value;
             switch (status)
             {
@@ -188,8 +186,7 @@ public class Forget : MonoBehaviour
                 else
                 {
 
-                    string Debug = wr.downloadHandler.text;
-                    JSONNode jd = JSON.Parse(Debug);
+                    JSONNode jd = JSON.Parse(wr.downloadHandler.text);
                     string status = jd["info"]["status"].Value;
                     if (status == "ok")
                     {

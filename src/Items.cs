@@ -150,8 +150,7 @@ public class Items : MonoBehaviour
         }
         else
         {
-            string Debug1 = www.downloadHandler.text;
-            jd = JSON.Parse(Debug1);
+            jd = JSON.Parse(www.downloadHandler.text);
             string status = "" + jd["info"]["status"].Value;
 
             if (status == "ok")

@@ -89,9 +89,7 @@ public class Ticket : MonoBehaviour
             else
             {
 
-                string Debug = wr.downloadHandler.text;
-
-                jd = JsonMapper.ToObject(Debug);
+                jd = JsonMapper.ToObject(wr.downloadHandler.text);
                 string status = jd["info"]["status"].ToString();
 
                 // The message is added locally without a date, and only after the server reports

@@ -294,7 +294,7 @@ public class move_ball : MonoBehaviour {
 
             float dist = other.transform.position.x - transform.position.x;
             if (EFFECT == 0) {
-                var ParticleColl= Instantiate(particle_coll[0], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
+                Instantiate(particle_coll[0], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
             }
 
             // A landing within 1 unit of the tile's centre on x counts as a centre hit worth 2 *
@@ -365,7 +365,7 @@ public class move_ball : MonoBehaviour {
 
             vibrator.GetComponent<vibrate>().CreateOneShot(100);
             if (EFFECT == 0) {
-                var ParticleColl = Instantiate(particle_coll[1], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
+                Instantiate(particle_coll[1], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
             }
             Jump ();
            
@@ -547,7 +547,7 @@ public class move_ball : MonoBehaviour {
                                     add_show_item("bomb", item_list[1]);
                                     // The explosion appears 10 units before the bomb on z.
                                     Vector3 bombVector = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
-                                    var bomb = Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
+                                    Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
 
                                     Destroy(other.gameObject);
                                     // Clearing ball stops Update from steering or driving the ball
@@ -571,7 +571,7 @@ public class move_ball : MonoBehaviour {
                                     StartCoroutine(Item_F.GetComponent<Items>().Update_data(id, gem_, c_, live_));
 
                                     Vector3 bombVector = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
-                                    var bomb = Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
+                                    Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
                                     // The first hit spends the life and the match goes on, as on a fall.
                                     live_used = 1;
                                 }
@@ -588,7 +588,7 @@ public class move_ball : MonoBehaviour {
                         vibrator.GetComponent<vibrate>().CreateOneShot(2000);
                         add_show_item("bomb", item_list[1]);
                         Vector3 bombVector = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
-                        var bomb = Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
+                        Instantiate(Bomb_prefab, bombVector, Quaternion.identity);
 
                         Destroy(other.gameObject);
                         Creater_F.GetComponent<Creater>().ball = false;
@@ -603,7 +603,7 @@ public class move_ball : MonoBehaviour {
                     vibrator.GetComponent<vibrate>().CreateOneShot(2000);
                     add_show_item("bomb", item_list[1]);
                     Vector3 bombVector_ = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
-                    var bomb_ = Instantiate(Bomb_prefab, bombVector_, Quaternion.identity);
+                    Instantiate(Bomb_prefab, bombVector_, Quaternion.identity);
 
                     Destroy(other.gameObject);
                     Creater_F.GetComponent<Creater>().ball = false;
@@ -803,7 +803,7 @@ public class move_ball : MonoBehaviour {
             }
             if (itemToDestroy != null)
             {
-                Transform Dest = Instantiate(Bomb_prefab, itemToDestroy.transform.position, Quaternion.identity);
+                Instantiate(Bomb_prefab, itemToDestroy.transform.position, Quaternion.identity);
                 Destroy(itemToDestroy);
             }
         }

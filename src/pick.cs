@@ -91,7 +91,6 @@ public class pick : MonoBehaviour
             }
             else
             {
-                Scene currentScene = SceneManager.GetActiveScene();
                 aus.clip = request.GetAudioClip();
                 // wait until the file's loaded
                 while (aus.clip.loadState != AudioDataLoadState.Loaded) yield return new WaitForSeconds(0.1f);

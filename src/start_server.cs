@@ -59,8 +59,7 @@ public class start_server : MonoBehaviour
 
 		if (www.error == null)
 		{
-			string wwwtxt = www.text;
-			jd = JsonMapper.ToObject(wwwtxt);
+			jd = JsonMapper.ToObject(www.text);
 
 			Now_server = jd["data"]["serverTime"].ToString();
 			match_server = jd["data"]["gameTime"].ToString();
@@ -87,9 +86,7 @@ public class start_server : MonoBehaviour
         }
         else
         {
-			TimeSpan Diff_Dates = dt2 - dt1;
-
-			ts = Diff_Dates;
+			ts = dt2 - dt1;
 
 			// The whole TimeSpan counts, days too. For example, 1.02:03:04 gives 93784.
 			result = (float)ts.TotalSeconds;
