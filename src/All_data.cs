@@ -96,7 +96,7 @@ public class All_data : MonoBehaviour
 
         // A status of "def" keeps only the information texts and skips user, item and version
         // updates.
-        bool check_def = (message_from_server.info.status == "def") ? true : false;
+        bool check_def = message_from_server.info.status == "def";
 
         //Information
         PlayerPrefs.SetString("info_about_us", message_from_server.data.information.about_us);

@@ -22,8 +22,8 @@ public class Dialog : MonoBehaviour
     public void Show(string Titr, string Message)
     {
         Dialog_anim.SetBool("dialog", true);
-        Titr_Text.text = Titr.ToString();
-        discription.text = Message.ToString();
+        Titr_Text.text = Titr;
+        discription.text = Message;
         
         
     }

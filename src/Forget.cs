@@ -99,7 +99,7 @@ public class Forget : MonoBehaviour
                                 Time_Validation = 0;
                                 Validation_Time = false;
                                 FindObjectOfType<Loading>().clear_list("1402");
-                                int Errors = Convert.ToInt32(jd["info"]["errors"].Count);
+                                int Errors = jd["info"]["errors"].Count;
                                 for (int i = 0; i < Errors && !Shown; i++) FindObjectOfType<Message>().Show(jd["info"]["errors"][i].Value, "error");                             
                                 Shown = true;
                                 break;
@@ -207,7 +207,7 @@ public class Forget : MonoBehaviour
                     else
                     {
 
-                        int Errors = Convert.ToInt32(jd["info"]["errors"].Count);
+                        int Errors = jd["info"]["errors"].Count;
                         FindObjectOfType<Loading>().clear_list("1403");
                         for (int i = 0; i < Errors; i++) FindObjectOfType<Message>().Show(jd["info"]["errors"][i].Value, "error");
                     }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using SimpleJSON;
 
 public class G_Ball : MonoBehaviour
@@ -73,7 +72,7 @@ public class G_Ball : MonoBehaviour
         int Product_number = product_id.Count;
         for (int i = 0; i < Product_number; i++)
         {
-            GameObject Product = (GameObject)Instantiate(Prefab_product, Content_Place.transform.position, Quaternion.identity);
+            GameObject Product = Instantiate(Prefab_product, Content_Place.transform.position, Quaternion.identity);
             Product.transform.SetParent(Content_Place.transform, false);
 
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using SimpleJSON;
 using UPersian.Components;
 
@@ -54,7 +53,7 @@ public class GameRoom : MonoBehaviour
             Touch t = Input.GetTouch(0);
             if (t.phase == TouchPhase.Began)
             {
-                startPos = new Vector2(t.position.x / (float)Screen.width, t.position.y / (float)Screen.width);
+                startPos = new Vector2(t.position.x / Screen.width, t.position.y / Screen.width);
                 startTime = Time.time;
             }
             if (t.phase == TouchPhase.Ended)
@@ -62,7 +61,7 @@ public class GameRoom : MonoBehaviour
                 if (Time.time - startTime > MAX_SWIPE_TIME) // press too long
                     return;
 
-                Vector2 endPos = new Vector2(t.position.x / (float)Screen.width, t.position.y / (float)Screen.width);
+                Vector2 endPos = new Vector2(t.position.x / Screen.width, t.position.y / Screen.width);
                 Vector2 swipe = new Vector2(endPos.x - startPos.x, endPos.y - startPos.y);
                 if (swipe.magnitude < MIN_SWIPE_DISTANCE) // too short swipe
                     return;
@@ -115,7 +114,7 @@ public class GameRoom : MonoBehaviour
             else 
             {
                 //prefab
-                GameObject Prefab_Check = (GameObject)Instantiate(Prefab, Content.transform.position, Quaternion.identity);
+                GameObject Prefab_Check = Instantiate(Prefab, Content.transform.position, Quaternion.identity);
                 Prefab_Check.transform.SetParent(Content.transform, false);
 
 

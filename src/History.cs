@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using System.Linq;
 
 public class History : MonoBehaviour
@@ -31,7 +30,7 @@ public class History : MonoBehaviour
         for (int i = 0; i < 10 && i < count; i++)
         {
             //prefab
-            GameObject Prefab_Check = (GameObject)Instantiate(Prefab_History, Content_Place.transform.position, Quaternion.identity);
+            GameObject Prefab_Check = Instantiate(Prefab_History, Content_Place.transform.position, Quaternion.identity);
             Prefab_Check.transform.SetParent(Content_Place.transform, false);
 
 

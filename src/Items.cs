@@ -151,7 +151,7 @@ public class Items : MonoBehaviour
         else
         {
             jd = JSON.Parse(www.downloadHandler.text);
-            string status = "" + jd["info"]["status"].Value;
+            string status = jd["info"]["status"].Value;
 
             if (status == "ok")
             {

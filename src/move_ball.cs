@@ -775,7 +775,7 @@ public class move_ball : MonoBehaviour {
 
             // Lives are kept encoded under "code15". The stored count is used only when
             // "liveQuestiion" is exactly "True".
-            var c_l = Convert.ToInt32(Beta.decode(PlayerPrefs.GetInt("code15")));
+            var c_l = Beta.decode(PlayerPrefs.GetInt("code15"));
             if (c_l > 0)
                 return true;
             else

@@ -10,7 +10,6 @@ using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using static new_comp;
 using UnityEngine.Networking;
 
 public class new_comp : MonoBehaviour
@@ -259,7 +258,7 @@ public class new_comp : MonoBehaviour
                 temp.transform.parent = place.transform;
                 RectTransform trans = temp.GetComponent<RectTransform>();
                 trans.anchoredPosition = new Vector2(0f, 0f);
-                (temp.Find("Text")).GetComponent<Text>().text = user.ToString();
+                temp.Find("Text").GetComponent<Text>().text = user;
             }
         }
         tempphone.Clear();
@@ -291,7 +290,7 @@ public class new_comp : MonoBehaviour
         histor.competition_id = PlayerPrefs.GetString("compitition_id");
         histor.start_time = PlayerPrefs.GetString("compititionTime");
         histor.time = PlayerPrefs.GetString("-");
-        histor.rank = rank.ToString();
+        histor.rank = rank;
         string jsonString = JsonUtility.ToJson(histor);
         StartCoroutine(PostRequestCoroutine("https://game-api.example/api/userInfo", jsonString));
     }
