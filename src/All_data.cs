@@ -133,50 +133,50 @@ public class All_data : MonoBehaviour
             int scoreget = Beta.decode(System.Convert.ToInt32(PlayerPrefs.GetString("score")));
             // Local values live under code12 to code15 in encoded form and are decoded here so
             // both sides compare as plain numbers.
-            int Q_score = Beta.decode(PlayerPrefs.GetInt("code12"));
-            int Q_coins = Beta.decode(PlayerPrefs.GetInt("code13"));
-            int Q_gems = Beta.decode(PlayerPrefs.GetInt("code14"));
-            int Q_lives = Beta.decode(PlayerPrefs.GetInt("code15"));
+            int local_score = Beta.decode(PlayerPrefs.GetInt("code12"));
+            int local_coins = Beta.decode(PlayerPrefs.GetInt("code13"));
+            int local_gems = Beta.decode(PlayerPrefs.GetInt("code14"));
+            int local_lives = Beta.decode(PlayerPrefs.GetInt("code15"));
 
 
             // The higher of server and local wins: the server string is stored already encoded,
             // otherwise the local value is encoded again.
-            if (coinget > Q_coins)
+            if (coinget > local_coins)
             {
                 PlayerPrefs.SetInt("code13", System.Convert.ToInt32(PlayerPrefs.GetString("coin")));
             }
             else
             {
-                PlayerPrefs.SetInt("code13", Beta.encode(Q_coins));
+                PlayerPrefs.SetInt("code13", Beta.encode(local_coins));
 
             }
-            if (gemget > Q_gems)
+            if (gemget > local_gems)
             {
                 PlayerPrefs.SetInt("code14", System.Convert.ToInt32(PlayerPrefs.GetString("gem")));
             }
             else
             {
-                PlayerPrefs.SetInt("code14", Beta.encode(Q_gems));
+                PlayerPrefs.SetInt("code14", Beta.encode(local_gems));
 
             }
-            if (liveget > Q_lives)
+            if (liveget > local_lives)
             {
                 PlayerPrefs.SetInt("code15", System.Convert.ToInt32(PlayerPrefs.GetString("live")));
             }
             else
             {
-                PlayerPrefs.SetInt("code15", Beta.encode(Q_lives));
+                PlayerPrefs.SetInt("code15", Beta.encode(local_lives));
 
             }
             // Score follows the same rule, but when the local score is not lower it is written to
             // code16, not code12.
-            if (scoreget > Q_score)
+            if (scoreget > local_score)
             {
                 PlayerPrefs.SetInt("code12", System.Convert.ToInt32(PlayerPrefs.GetString("score")));
             }
             else
             {
-                PlayerPrefs.SetInt("code16", Beta.encode(Q_score));
+                PlayerPrefs.SetInt("code16", Beta.encode(local_score));
 
             }
 

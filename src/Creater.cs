@@ -95,20 +95,20 @@ public class Creater : MonoBehaviour
             case "fail":
              
                 int efect = PlayerPrefs.GetInt("effect");
-                int tempp = 0;
+                int fail_lane = 0;
                 // Picks a lane next to the current tile: lane 0 or 2 maps to 1, lane 1 maps to 0,
                 // so the failing tile never lands on top of the tile just spawned. Assumes at most
                 // three places.
                 switch (rnd_place)
                 {
                     case 0:
-                        tempp = 1;
+                        fail_lane = 1;
                         break;
                     case 1:
-                        tempp = 0;
+                        fail_lane = 0;
                         break;
                     case 2:
-                        tempp = 1;
+                        fail_lane = 1;
                         break;
 
                 }
@@ -116,31 +116,31 @@ public class Creater : MonoBehaviour
                 {
                     // Effect setting 2 swaps in the alternate prefabs; the tile is renamed so
                     // other scripts can find it by name.
-                    Transform ass = Instantiate(Plane[3], places[tempp].transform.position, Quaternion.identity);
-                    ass.name = "fail";
+                    Transform tile = Instantiate(Plane[3], places[fail_lane].transform.position, Quaternion.identity);
+                    tile.name = "fail";
                 }
                 else
                 {
-                    Transform ad = Instantiate(Plane[1], places[tempp].transform.position, Quaternion.identity);
-                    ad.name = "fail";
+                    Transform tile = Instantiate(Plane[1], places[fail_lane].transform.position, Quaternion.identity);
+                    tile.name = "fail";
                 }
                 break;
             case "bomb":
-                int tp = 0;
+                int bomb_lane = 0;
                 switch (rnd_place)
                 {
                     case 0:
-                        tp = 1;
+                        bomb_lane = 1;
                         break;
                     case 1:
-                        tp = 0;
+                        bomb_lane = 0;
                         break;
                     case 2:
-                        tp = 1;
+                        bomb_lane = 1;
                         break;
 
                 }
-                Transform obj = Instantiate(Plane[0], places[tp].transform.position, Quaternion.identity);
+                Transform obj = Instantiate(Plane[0], places[bomb_lane].transform.position, Quaternion.identity);
                 obj.name = "bomb";
                 int effect = PlayerPrefs.GetInt("effect");
                 if (effect == 2)
@@ -164,44 +164,43 @@ public class Creater : MonoBehaviour
     {
         // Only the first entry matching this tile number is run; the other items scheduled for the
         // same number are dropped, so that they do not block their kind for the rest of the run.
-        int deger =creater_count.IndexOf(name_number);
-        if(deger != -1)
+        int index =creater_count.IndexOf(name_number);
+        if(index != -1)
         {
-            string a = creater_name[deger];
-            switch (a)
+            switch (creater_name[index])
             {
                 case "auto":
                     Create_Item("auto");
                     // Both lists must lose the same index together, or every later name would pair
                     // with the wrong count.
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                     break;
                 case "desred":
                     Create_Item("desred");
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                     break;
                 case "x2":
                     Create_Item("x2");
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                     break;
                 case "gem":
                     Create_Item("gem");
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                     break;
                 case "fail":
                     Create_Item("fail");
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                    
                     break;
                 case "bomb":
                     Create_Item("bomb");
-                    creater_name.RemoveAt(deger);
-                    creater_count.RemoveAt(deger);
+                    creater_name.RemoveAt(index);
+                    creater_count.RemoveAt(index);
                     break;
             }
             for (int i = creater_count.Count - 1; i >= 0; i--)
@@ -270,8 +269,7 @@ public class Creater : MonoBehaviour
                                 moved = g;
 
 
-                                int a = Random.Range(0, 3);
-                                switch (a)
+                                switch (Random.Range(0, 3))
                                 {
                                     case 0:
                                         move_obj.GetComponent<Animator>().SetBool("moved_1", true);
@@ -292,32 +290,32 @@ public class Creater : MonoBehaviour
 
                             // Each item type is queued only if none is pending, offset by a base
                             // plus 0 to 5 tiles; with name_number 30, auto lands on tile 80 to 85.
-                            int asd = Random.Range(0, 6);
+                            int auto_offset = Random.Range(0, 6);
                             if (!FindObjectOfType<move_ball>().auto_jump)
                             {
                                 if(!creater_name.Contains("auto"))
                                 {
-                                    creater_count.Add(name_number + 50 + asd);
+                                    creater_count.Add(name_number + 50 + auto_offset);
                                     creater_name.Add("auto");
                                 }
                                 
                             }
-                            int asd5 = Random.Range(0, 6);
+                            int x2_offset = Random.Range(0, 6);
                             if(!creater_name.Contains("x2"))
                             {
-                                creater_count.Add(name_number + 70 + asd5);
+                                creater_count.Add(name_number + 70 + x2_offset);
                                 creater_name.Add("x2");
                             }
-                            int asd2 = Random.Range(0, 6);
+                            int desred_offset = Random.Range(0, 6);
                             if(!creater_name.Contains("desred"))
                             {
-                                creater_count.Add(name_number + 60 + asd2);
+                                creater_count.Add(name_number + 60 + desred_offset);
                                 creater_name.Add("desred");
                             }
-                            int asd3 = Random.Range(0, 6);
+                            int gem_offset = Random.Range(0, 6);
                             if(!creater_name.Contains("gem"))
                             {
-                                creater_count.Add(name_number + 170 + asd3);
+                                creater_count.Add(name_number + 170 + gem_offset);
                                 creater_name.Add("gem");
                             }
                             
@@ -326,15 +324,15 @@ public class Creater : MonoBehaviour
                     // At most five failing tiles pend at once; one lands 8 to 12 tiles ahead,
                     // never on a tenth tile and never on a number already taken.
                     int rndfail = Random.Range(0, 5);
-                    int sayctemp = 0;
+                    int fail_count = 0;
                     for (int i = 0; i < creater_name.Count; i++)
                     {
                         if(creater_name[i] == "fail")
                         {
-                            sayctemp++;
+                            fail_count++;
                         }
                     }
-                    if (sayctemp < 5)
+                    if (fail_count < 5)
                     {
                         int fail_number = name_number + 8 + rndfail;
                         if (fail_number % 10 != 0)
@@ -350,27 +348,27 @@ public class Creater : MonoBehaviour
                 // number; after each move the scan starts again, so it never lands on a failing tile.
                 int rndplace_bomb = Random.Range(0, 3);
                 if(!creater_name.Contains("bomb")){
-                    int tempbombfail = name_number + 10 + rndplace_bomb;
+                    int bomb_number = name_number + 10 + rndplace_bomb;
                     for (int i = 0; i < creater_count.Count; i++)
                     {
                         if (creater_name[i] == "fail")
                         {
-                            if(creater_count[i] == tempbombfail)
+                            if(creater_count[i] == bomb_number)
                             {
-                                tempbombfail = tempbombfail + 2;
+                                bomb_number = bomb_number + 2;
                                 i = -1;
                             }
                         }
                     }
                     // A tenth tile is the moving one, so the bomb is pushed one further (e.g. 40
                     // becomes 41), then two at a time past any entry already there.
-                    if(tempbombfail % 10 == 0)
+                    if(bomb_number % 10 == 0)
                     {
                         
-                        tempbombfail += 1;
-                        while (creater_count.Contains(tempbombfail)) tempbombfail += 2;
+                        bomb_number += 1;
+                        while (creater_count.Contains(bomb_number)) bomb_number += 2;
                     }
-                    creater_count.Add(tempbombfail);
+                    creater_count.Add(bomb_number);
                     creater_name.Add("bomb");
                 }
                 _once = true;

@@ -174,8 +174,8 @@ public class Forget : MonoBehaviour
             {
 
                 yield return wr.SendWebRequest();
-                string temp = wr.GetResponseHeader("auth-token");
-                if (!string.IsNullOrEmpty(temp)) PlayerPrefs.SetString("TKN", "Bearer " + temp);
+                string token = wr.GetResponseHeader("auth-token");
+                if (!string.IsNullOrEmpty(token)) PlayerPrefs.SetString("TKN", "Bearer " + token);
                 
                 if (wr.isNetworkError || wr.isHttpError)
                 {

@@ -40,10 +40,10 @@ public class LiveStore : MonoBehaviour
         switch (itemName)
         {
             case "coin":
-                int SCORE = Convert.ToInt32(selectedButton.transform.Find("Price").GetComponent<Text>().text);
-                if(SCORE > 0){
-                    FindObjectOfType<Items>().add_item(0, -SCORE, 0, l, true);
-                    SCORE = 0;  
+                int COIN = Convert.ToInt32(selectedButton.transform.Find("Price").GetComponent<Text>().text);
+                if(COIN > 0){
+                    FindObjectOfType<Items>().add_item(0, -COIN, 0, l, true);
+                    COIN = 0;  
                 }
                 break;
 

@@ -43,22 +43,22 @@ public class Ticket : MonoBehaviour
     {
         // "user" messages use Prefab_User, the others Prefab_Admin. A type other than "admin" or
         // "user" produces a bubble whose text is never set.
-        GameObject I_tem = Instantiate(Name == "user" ? Prefab_User : Prefab_Admin, Content_Place.transform.position, Quaternion.identity);
-        I_tem.transform.SetParent(Content_Place.transform, false);
+        GameObject Item = Instantiate(Name == "user" ? Prefab_User : Prefab_Admin, Content_Place.transform.position, Quaternion.identity);
+        Item.transform.SetParent(Content_Place.transform, false);
 
         switch (Name)
         {
             case "admin":
-                I_tem.transform.Find("Bubble/Message").GetComponent<Text>().text = _Message;
-                I_tem.transform.Find("Bubble/Sender").GetComponent<Text>().text = "پشتیبانی:";
-                I_tem.transform.Find("Bubble/Date").GetComponent<Text>().text = Date;
-                I_tem.transform.Find("Bubble").GetComponent<Image>().color = new Color32(221,123,65,255);
+                Item.transform.Find("Bubble/Message").GetComponent<Text>().text = _Message;
+                Item.transform.Find("Bubble/Sender").GetComponent<Text>().text = "پشتیبانی:";
+                Item.transform.Find("Bubble/Date").GetComponent<Text>().text = Date;
+                Item.transform.Find("Bubble").GetComponent<Image>().color = new Color32(221,123,65,255);
                 break;
             case "user":
-                I_tem.transform.Find("Bubble/Message").GetComponent<Text>().text = _Message;
-                I_tem.transform.Find("Bubble/Sender").GetComponent<Text>().text = "بازیکن:";
-                I_tem.transform.Find("Bubble/Date").GetComponent<Text>().text = Date;
-                I_tem.transform.Find("Bubble").GetComponent<Image>().color = new Color32(41,137,236,197);
+                Item.transform.Find("Bubble/Message").GetComponent<Text>().text = _Message;
+                Item.transform.Find("Bubble/Sender").GetComponent<Text>().text = "بازیکن:";
+                Item.transform.Find("Bubble/Date").GetComponent<Text>().text = Date;
+                Item.transform.Find("Bubble").GetComponent<Image>().color = new Color32(41,137,236,197);
                 break;
         }
 

@@ -185,14 +185,14 @@ public class Top_Player : MonoBehaviour
     {
         //Load Json of Players
 
-        ResponseData dda = JsonUtility.FromJson<ResponseData>(Top);
+        ResponseData response = JsonUtility.FromJson<ResponseData>(Top);
 
-        for (int i = 0; i < dda.data.Count; i++)
+        for (int i = 0; i < response.data.Count; i++)
         {
-            user_phone.Add(dda.data[i].user_phone);
-            user_username.Add(dda.data[i].user_username);
-            user_full_name.Add(dda.data[i].user_full_name);
-            item_value.Add(dda.data[i].item_value);
+            user_phone.Add(response.data[i].user_phone);
+            user_username.Add(response.data[i].user_username);
+            user_full_name.Add(response.data[i].user_full_name);
+            item_value.Add(response.data[i].item_value);
 
         }
         StartCoroutine(Top_player_fun());

@@ -460,12 +460,12 @@ public class move_ball : MonoBehaviour {
                                 // counts are read back and uploaded.
                                 FindObjectOfType<Items>().add_item(0, 0, 0, -1, true);
 
-                                int id_ = Beta.encode(high_score);
+                                int score_ = Beta.encode(high_score);
                                 int c_, live_, gem_;
                                 c_ = PlayerPrefs.GetInt("code13");
                                 gem_ = PlayerPrefs.GetInt("code14");
                                 live_ = PlayerPrefs.GetInt("code15");
-                                StartCoroutine(Item_F.GetComponent<Items>().Update_data(id_, gem_, c_, live_));
+                                StartCoroutine(Item_F.GetComponent<Items>().Update_data(score_, gem_, c_, live_));
                                 // live_used caps this run at one continue. Both the ground and
                                 // bomb paths check it.
                                 live_used = 1;
@@ -563,12 +563,12 @@ public class move_ball : MonoBehaviour {
                                     heart.SetBool("heart", true);
                                     FindObjectOfType<Items>().add_item(0, 0, 0, -1, true);
 
-                                    int id = Beta.encode(high_score);
+                                    int score_ = Beta.encode(high_score);
                                     int c_, live_, gem_;
                                     c_ = PlayerPrefs.GetInt("code13");
                                     gem_ = PlayerPrefs.GetInt("code14");
                                     live_ = PlayerPrefs.GetInt("code15");
-                                    StartCoroutine(Item_F.GetComponent<Items>().Update_data(id, gem_, c_, live_));
+                                    StartCoroutine(Item_F.GetComponent<Items>().Update_data(score_, gem_, c_, live_));
 
                                     Vector3 bombVector = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z - 10f);
                                     Instantiate(Bomb_prefab, bombVector, Quaternion.identity);

@@ -14,13 +14,13 @@ public class pick : MonoBehaviour
     public Image Music_border;
     public Text Music_titr;
     public AudioClip default_music;
-    private string pdfFileType;
+    private string mp3FileType;
     public int File_Size;
     void Start()
     {
 
         aus = GetComponent<AudioSource>();
-        pdfFileType = NativeFilePicker.ConvertExtensionToFileType("mp3");
+        mp3FileType = NativeFilePicker.ConvertExtensionToFileType("mp3");
         if (SceneManager.GetActiveScene().name == "Game_bdy")
         {
             StartCoroutine(StartSong(PlayerPrefs.GetString("MusicPath")));
@@ -75,7 +75,7 @@ public class pick : MonoBehaviour
                 }
             }
         }
-        , pdfFileType);
+        , mp3FileType);
         
     }
 
