@@ -10,7 +10,6 @@ public class CoinCreater : MonoBehaviour
     /// </summary>
     public void CreateCoin(Vector3 place)
     {
-        Vector3 temp = new Vector3(place.x, place.y + height, place.z);
-        Instantiate(Coin, temp, Quaternion.identity);
+        Instantiate(Coin, new Vector3(place.x, place.y + height, place.z), Quaternion.identity);
     }
 }

@@ -147,9 +147,9 @@ public class Creater : MonoBehaviour
                 {
                     // Under effect 2 the bomb tile's own surface and rock are hidden, leaving only
                     // the bomb object on that spot.
-                    obj.Find("plan_3d/collision_place").GetComponent<Transform>().gameObject.SetActive(false);
-                    obj.Find("plan_3d/sq").GetComponent<Transform>().gameObject.SetActive(false);
-                    obj.Find("plan_3d/Rock_02").GetComponent<Transform>().gameObject.SetActive(false);
+                    obj.Find("plan_3d/collision_place").gameObject.SetActive(false);
+                    obj.Find("plan_3d/sq").gameObject.SetActive(false);
+                    obj.Find("plan_3d/Rock_02").gameObject.SetActive(false);
                 }
                 Instantiate(Bomb, obj.position, Quaternion.identity);
                 break;

@@ -294,7 +294,7 @@ public class move_ball : MonoBehaviour {
 
             float dist = other.transform.position.x - transform.position.x;
             if (EFFECT == 0) {
-                Instantiate(particle_coll[0], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
+                Instantiate(particle_coll[0], other.transform.Find("collision_place").position, Quaternion.identity);
             }
 
             // A landing within 1 unit of the tile's centre on x counts as a centre hit worth 2 *
@@ -324,7 +324,7 @@ public class move_ball : MonoBehaviour {
                 else
                     add_dd.sprite = add_II[2];
 
-                add_txt.GetComponent<Text>().color =Color.green;
+                add_txt.color =Color.green;
                 if (EFFECT == 0) {
                     GameObject.FindWithTag("text_info").GetComponent<Image>().sprite = info_jump[0]; //info
                     GameObject.FindWithTag("text_info").GetComponent<Animator>().SetBool("text_info", true);//infor
@@ -351,7 +351,7 @@ public class move_ball : MonoBehaviour {
                 else
                     add_dd.sprite = add_II[3];
 
-                add_txt.GetComponent<Text>().color=Color.yellow;
+                add_txt.color=Color.yellow;
                 if (EFFECT == 0) {
                     GameObject.FindWithTag("text_info").GetComponent<Image>().sprite = info_jump[1]; 
                     GameObject.FindWithTag("text_info").GetComponent<Animator>().SetBool("text_info", true);
@@ -365,7 +365,7 @@ public class move_ball : MonoBehaviour {
 
             vibrator.GetComponent<vibrate>().CreateOneShot(100);
             if (EFFECT == 0) {
-                Instantiate(particle_coll[1], other.transform.Find("collision_place").GetComponent<Transform>().transform.position, Quaternion.identity);
+                Instantiate(particle_coll[1], other.transform.Find("collision_place").position, Quaternion.identity);
             }
             Jump ();
            
@@ -383,7 +383,7 @@ public class move_ball : MonoBehaviour {
 
 
 				add_dd.sprite=add_II[4];
-				add_txt.GetComponent<Text> ().color = Color.red;
+				add_txt.color = Color.red;
             if (EFFECT == 0)
             {
                 GameObject.FindWithTag("text_info").GetComponent<Image>().sprite = info_jump[2];

@@ -36,8 +36,8 @@ public class position : MonoBehaviour
         Transform par = T.rectTransform.parent;
         Help_Page.localScale = new Vector3(1, 1, 1);
         back.localScale = new Vector3(1, 1, 1);
-        Help_Page.anchorMin = new Vector2(par.GetComponent<RectTransform>().anchorMin.x, par.GetComponent<RectTransform>().anchorMin.y);
-        Help_Page.anchorMax = new Vector2(par.GetComponent<RectTransform>().anchorMax.x, par.GetComponent<RectTransform>().anchorMax.y);
+        Help_Page.anchorMin = par.GetComponent<RectTransform>().anchorMin;
+        Help_Page.anchorMax = par.GetComponent<RectTransform>().anchorMax;
         transform.Find("Bubble/Message").GetComponent<Text>().text= Help_Name;
         pointer.localPosition = new Vector2(T.rectTransform.localPosition.x, T.rectTransform.localPosition.y);
         transform.localScale = new Vector2(1f, 1f);
@@ -51,7 +51,7 @@ public class position : MonoBehaviour
         float ey = dy > 50 ? 1.2f : -0.2f;
         screenPos = pointer.GetComponent<RectTransform>().anchoredPosition;
         GetComponent<RectTransform>().pivot = new Vector2(dx/100, ey);
-        GetComponent<RectTransform>().anchoredPosition = new Vector2(screenPos.x, screenPos.y);
+        GetComponent<RectTransform>().anchoredPosition = screenPos;
 
         yield return new WaitForSeconds(0.1f);
     }
