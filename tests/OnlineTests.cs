@@ -130,7 +130,8 @@ namespace Tests
             // error from admin_panel's socket).
             Game.Run(2.5);
             Assert.InRange(Engine.Lines.Count(l => l.StartsWith("Error: Error! ")), 3, 4);
-            Assert.Equal("عدم اتصال", Game.Text("Canvas/Online/Status"));
+            // A try under way shows "connecting" until its refusal comes back.
+            Game.Until(() => Game.Text("Canvas/Online/Status") == "عدم اتصال", 2);
         }
 
         static float Countdown(string now, string match)
