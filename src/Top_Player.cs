@@ -92,8 +92,8 @@ public class Top_Player : MonoBehaviour
 
             print(www.downloadHandler.text);
 
-            ResponseData ResponseData_data = JsonUtility.FromJson<ResponseData>(www.downloadHandler.text);
-            string status = ResponseData_data.info.status;
+            ResponseData response = JsonUtility.FromJson<ResponseData>(www.downloadHandler.text);
+            string status = response.info.status;
 
             switch (status)
             {
@@ -102,7 +102,7 @@ public class Top_Player : MonoBehaviour
                     break;
 
                 case "error":
-                    print(ResponseData_data.info.message);
+                    print(response.info.message);
                     break;
             }
 
