@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>The main menu's account jobs, through the Host's mainmenu scene against the server stand-in.</summary>
+    /// <summary>The main menu's account screens, through the Host's mainmenu scene against the server stand-in.</summary>
     public class MainMenuTests
     {
         static JObject Row(params string[] pairs)
